@@ -6,6 +6,8 @@ using UnityEngine;
 /// </summary>
 public class ApplicationMainManager : MonoBehaviour {
 
+	public enum SceneId { SCENE_MAIN = Define.SCENE_ID_SELECT }
+
 	public AudioManager audio_mrg = null;
 
 	public WindowWideUse dialog_window = null;

@@ -122,7 +122,7 @@ public class AudioManager :MonoBehaviour
 		}
 		m_audio_sources[BGM_AUDIO].volume = 1.0f;
 		m_audio_sources[SE_AUDIO].volume = 1.0f;
-		GameData gm_data = GameData.instance;
+		GameData gm_data = Singleton<GameData>.instance;
 		gm_data.SetSoundFlag(true);
 		return ret;
 		
@@ -137,7 +137,7 @@ public class AudioManager :MonoBehaviour
 		
 		m_audio_sources[BGM_AUDIO].volume = 0.0f;
 		m_audio_sources[SE_AUDIO].volume = 0.0f;
-		GameData gm_data = GameData.instance;
+		GameData gm_data = Singleton<GameData>.instance;
 		gm_data.SetSoundFlag(false);
 		return ret;
 	}

@@ -6,6 +6,8 @@ using UnityEngine;
 /// </summary>
 public class Define : MonoBehaviour {
 
+	public const int NONE_ID = 0;
+
 	// DEBUG
 	public const bool DEBUG_MODE          = false;
 	public const bool DEBUG_MODE_TUTORIAL = false;
@@ -37,7 +39,7 @@ public class Define : MonoBehaviour {
 	/// <summary>
 	/// Stage 11 is treated as endless, separate from the five normal stages.
 	/// </summary>
-	public const int    STAGE_ENDLESS      = 11;
+	public const int    ENDLESS_STAGE_ID   = 11;
 	public const int    STAGE_SELECT_CHANGE_TIME = 250;
 	public const string STAGE_IMG_NOMAL  = "stageselect_sample_";
 	public const string STAGE_IMG_ENDLESS = "stageselect_endless";
@@ -94,12 +96,14 @@ public class Define : MonoBehaviour {
 	public const int OBSTACLE_DAMAGE_POP  = 70;
 	// ITEM
 	public const int ITEM_SIZE  = 1;
+	public const int ITEM_SIZE_D = MAP_SIZE * 2;
 	
 	// Player
 	public const int   PLAYER_POS_MIN    = 3;      // 移動 x 座標 最小
 	public const int   PLAYER_POS_MAX    = 10;     // 移動 x 座標 最大
 	public const float PLAYER_MOVE_SPEED_LR = 8.0f;   // 移動 x 座標毎秒アドオン
 	public const float PLAYER_DAMGE_TIME = 0.5f;   // Damge状態の秒数
+	public const int   PL_MODE_NOMAL = 0;
 	public const int   PLAYER_LIFE = 3;                // 残機
 	public const int   PLAYER_MOTION_NOMAL_F_S     = 1; // 前進 coma start  1
 	public const int   PLAYER_MOTION_NOMAL_F_E     = 2; // 前進 coma end    2
@@ -158,7 +162,8 @@ public class Define : MonoBehaviour {
 	public const int   GAME_SCORE_DIGIT = 9;
 	
 	// Effect
-	public const int EFFECT_SPEED = 500;
+	public const int DEF_EFFECT_MOVE_SPD = 500;
+	public const int EFFECT_ANIM_COUNT = 3;
 	
 	public const string EFFECT_NAME_HIT    = "effect_battle";
 	public const string EFFECT_NAME_FIRE   = "effect_fire";

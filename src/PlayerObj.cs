@@ -6,6 +6,11 @@ using UnityEngine;
 /// </summary>
 public class PlayerObj : MonoBehaviour
 {
+	public static class STATE_ID
+	{
+		public const int FRONT_GUARD = 1;
+	}
+
 	public GameManager game;
 	
 	public int mode = 0;

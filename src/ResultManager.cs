@@ -5,6 +5,8 @@ using UnityEngine;
 /// stat labels and the touch prompt in one-second stages, then routes the player's choice.
 /// </summary>
 public class ResultManager : MonoBehaviour {
+	public enum ResultMode { UPLOAD = Define.RESULT_ID_UPLOAD }
+
 	public GameManager game;
 	
 	UISprite m_bg;

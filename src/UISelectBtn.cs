@@ -43,7 +43,7 @@ public class UISelectBtn : MonoBehaviour {
                 app_main.NextScene(1);
                 break;
             case "go":
-                GameData gdata = GameData.instance;
+                GameData gdata = Singleton<GameData>.instance;
                 // First play goes to scene 2 instead of scene 4.
                 if (gdata.GetFirstPlay ())
                 {

@@ -37,7 +37,7 @@ public class UISelectBtnLR : MonoBehaviour {
         
         if (!isPressed && mNextClick < Time.realtimeSinceStartup)
         {
-            GameData gdata = GameData.instance;
+            GameData gdata = Singleton<GameData>.instance;
             // Count of cleared stages, read fresh on each release so paging follows progress.
             int stage_cnt = gdata.GetCurrentClearStage();
             int stage_id = stage_group.GetStageID();

@@ -59,7 +59,7 @@ public class UITitleBtn : MonoBehaviour {
                         app_main.PopDialog();
                         break;
                     }else{
-                        GameData gdata = GameData.instance;
+                        GameData gdata = Singleton<GameData>.instance;
                         // A debug guest gets a dialog instead of the leaderboard.
                         if(gdata.GetDebugGuest()){
                             app_main.PopDialogDebugGuestCannot ();
