@@ -134,13 +134,11 @@ public class ApplicationMainManager : MonoBehaviour {
 						break;
 					}
 				}
-				// Returning while the key is held means the lockout only counts down after
-				// release.
-				return;
 			}
 			
 			if(m_android_btn > 0.0f){
-				m_android_btn = m_android_btn - Time.deltaTime;
+				// Counted in frames, not scaled time, so the lockout also runs out while paused.
+				m_android_btn = m_android_btn - Define.FPS_ONE_TIME;
 				if(m_android_btn <= 0.0f){
 					m_android_btn = 0.0f;
 				}

@@ -262,7 +262,8 @@ namespace UnityEngine
 
 	public static class Input
 	{
-		internal static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
+		/// <summary>The keys held down; the host and tests set it.</summary>
+		public static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
 
 		public static Vector3 mousePosition;
 
