@@ -946,7 +946,11 @@ public class GameManager : MonoBehaviour {
 	
 	public void ResultNext()
 	{
-		// Alternates between stages 1 and 2. For example stage 1 goes to 2, and stage 2 goes to 1.
+		// A cleared endless loop goes on to the next loop, with the score kept. Otherwise this
+		// alternates between stages 1 and 2. For example stage 1 goes to 2, and stage 2 goes to 1.
+		if(m_end_id == Define.GAME_END_ID_CLEA && ContinueEndless()){
+			return;
+		}
 		StageCreate((GetStageID() % 2) + 1);
 	}
 

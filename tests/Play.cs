@@ -56,13 +56,28 @@ public sealed class Play
 
 	public GameData Data { get { return Singleton<GameData>.instance; } }
 
-	/// <summary>From launch to the running stage 1 (through the tutorial on a first play).</summary>
-	public void EnterStage()
+	/// <summary>Launches on a save with that stage unlocked and goes from stage select into the shown stage.</summary>
+	public static Play Enter(int unlocked, params string[] select)
 	{
-		Do("wait 1", "press play", "wait 1", "press go", "wait 1");
-		if (Get<ScoresManager>("Scores") != null && Show("Scores").Count > 0) {
-			Do("press tutorial", "wait 0.5", "press tutorial", "wait 0.5", "press tutorial", "wait 1");
+		Play play = new Play(save: SaveWithStage(unlocked));
+		play.Do("wait 1", "press play", "wait 1");
+		foreach (string arrow in select) {
+			play.Do("press " + arrow, "wait 0.5");
 		}
+		play.Do("press go", "wait 0.5");
+		return play;
+	}
+
+	/// <summary>Runs frames until the condition holds; false when the time ran out first.</summary>
+	public bool Until(Func<bool> condition, float seconds = 60f)
+	{
+		for (int i = (int)(seconds * 60); i > 0; i--) {
+			if (condition()) {
+				return true;
+			}
+			Host.Frame();
+		}
+		return condition();
 	}
 
 	/// <summary>Saves progress as the game does on a clear, before launch.</summary>
@@ -73,5 +88,69 @@ public sealed class Play
 		PlayerPrefs.path = save;
 		PlayerPrefs.SetInt(Define.SAVE_DATA_STAGE, stage);
 		return save;
+	}
+}
+
+/// <summary>
+/// Steers the runner as a player would: when an obstacle (or, running forward, an enemy) lies
+/// ahead in its lane, it presses left or right toward a lane that is clear at that row.
+/// </summary>
+public static class Steer
+{
+	const float AHEAD = 450f;
+
+	/// <summary>Runs frames for at most the given seconds, until the condition holds.</summary>
+	public static void Run(Play play, float seconds, Func<bool> until = null)
+	{
+		PlayerObj player = play.Get<PlayerObj>("Player");
+		MapManager map = play.Get<MapManager>("Map");
+		int wait = 0;
+		for (int frame = (int)(seconds * 60); frame > 0 && (until == null || !until()); frame--) {
+			if (wait > 0 || player.GetMode() == 0 || !play.Game.GetPlayeCtrl()) {
+				wait--;
+				Host.Frame();
+				continue;
+			}
+			int lane = player.GetLane();
+			float row = Hazard(play, player, lane, float.MaxValue);
+			if (row < float.MaxValue) {
+				for (int step = 1; step < Define.MAP_LANE_MAX; step++) {
+					int to = Clear(play, player, map, lane - step, row) ? lane - step : Clear(play, player, map, lane + step, row) ? lane + step : -1;
+					if (to >= 0) {
+						Host.Press(to < lane ? "left" : "right");
+						wait = 14;
+						break;
+					}
+				}
+			}
+			Host.Frame();
+		}
+	}
+
+	static bool Clear(Play play, PlayerObj player, MapManager map, int lane, float row)
+	{
+		return lane >= map.GetLaneMin() && lane < map.GetLaneMax() && Hazard(play, player, lane, row + 60f) > row + 60f;
+	}
+
+	/// <summary>The distance of the nearest hazard ahead in the lane, up to the limit.</summary>
+	static float Hazard(Play play, PlayerObj player, int lane, float limit)
+	{
+		float p = player.GetCurrentDistance();
+		int dir = player.GetMode() > 0 ? 1 : -1;
+		float nearest = float.MaxValue;
+		foreach (ObstacleChip o in Host.Find("Objects").GetComponentsInChildren<ObstacleChip>()) {
+			if (o.GetUse() > 0 && o.GetAlive() > 0 && o.GetTypeIndex() > 0 && o.GetLane() == lane) nearest = Near(nearest, (o.GetCurrentDistance() - p) * dir);
+		}
+		if (dir > 0) {
+			foreach (EnemyObj e in Host.Find("Enemies").GetComponentsInChildren<EnemyObj>()) {
+				if (e.GetUse() > 0 && e.GetAlive() > 0 && e.GetLane() == lane) nearest = Near(nearest, e.GetCurrentDistance() - p);
+			}
+		}
+		return nearest <= Math.Min(limit, AHEAD) ? nearest : float.MaxValue;
+	}
+
+	static float Near(float nearest, float ahead)
+	{
+		return ahead > -40f && ahead < nearest ? ahead : nearest;
 	}
 }
