@@ -90,8 +90,12 @@ namespace UnityEngine
 
 		public T GetComponentInChildren<T>() where T : Component
 		{
-			T[] found = GetComponentsInChildren<T>();
-			return found.Length > 0 ? found[0] : null;
+			foreach (GameObject go in Tree()) {
+				foreach (Component c in go.components) {
+					if (c is T) return (T)c;
+				}
+			}
+			return null;
 		}
 
 		/// <summary>This object first, then its children depth-first in the order they were added.</summary>
