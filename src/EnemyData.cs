@@ -22,11 +22,13 @@ public class EnemyData {
 	
 	public EnemyData(XmlNodeList data){
 		
-		// m_init records only whether a list was passed; a null list still throws in the foreach
-		// below.
+		// m_init records whether a list was passed; a null list leaves the record uninitialised.
 		m_init = false;
 		if(data != null){
 			m_init = true;
+		}
+		if(!m_init){
+			return;
 		}
 
 		foreach (XmlNode node in data){

@@ -125,9 +125,9 @@ public class EnemyObj : MonoBehaviour {
         m_dat_create_time = create_time;
         m_dat_move = move;
         m_dat_alive_time = alive_time;
-        // Moving enemies live at least 500 ms, so a short or zero lifetime cannot remove them at
-        // once.
-        if (m_dat_move > 0 && m_dat_alive_time < 500)
+        // Moving enemies with a lifetime live at least 500 ms, so a short one cannot remove them at
+        // once; a zero lifetime means no expiry.
+        if (m_dat_move > 0 && m_dat_alive_time > 0 && m_dat_alive_time < 500)
         {
             m_dat_alive_time = 500;
         }

@@ -153,7 +153,7 @@ public class EventObj : MonoBehaviour {
                 }
             }
 
-            this.transform.position = new Vector3( 0f, disp / Define.RATE, this.transform.position.z/ Define.RATE);
+            this.transform.position = new Vector3( 0f, disp / Define.RATE, this.transform.position.z);
 		}
 	}
 

@@ -31,10 +31,12 @@ public class FadeManager:MonoBehaviour
 	}
 
 	/// <summary>
-	/// Unknown names leave no target, so GetEnabled then reports false and input stays open.
+	/// Unknown names leave no target and release the cover's collider, so GetEnabled then reports
+	/// false and input stays open.
 	/// </summary>
 	public void SetFade(string fade_name,int fade_mode,FadeBase.CallBack del){
 		m_target = null;
+		m_cover.GetComponentInChildren<BoxCollider>().enabled = false;
 		foreach(FadeBase f in m_fade_objs){
 			if(f.name == fade_name){
 				m_target = f;

@@ -24,6 +24,10 @@ public class MapData {
 		if(data != null){
 			m_init = true;
 		}
+		// A null list leaves the record uninitialised.
+		if(!m_init){
+			return;
+		}
 		
 		foreach (XmlNode node in data){
 			

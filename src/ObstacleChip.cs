@@ -208,11 +208,11 @@ public class ObstacleChip : MonoBehaviour {
 				_lost_time = 0.0f;
 			
 			int spr_nm = 1;
-			// now_time / 500 is integer division, so r is 1 only at 500 ms or more. The first
-			// frame shows sprite 1 and the rest show sprite 2.
+			// r is the share of the 500 ms break still to run, and 1 - r the share gone: sprite 1
+			// for the first 40%, then sprite 2.
 			int now_time  = (int)(_lost_time*1000.0f);
 			
-			float r = now_time/500;
+			float r = now_time/500f;
 			
 			if(r<0.0f) r = 0.0f;
 			else if(r>1.0f)r = 1.0f;

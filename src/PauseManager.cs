@@ -50,7 +50,7 @@ public class PauseManager : MonoBehaviour {
 				m_giveup_yes = unit;
 				break;
 			case "giveup_no":
-				m_sound_on = unit;
+				m_giveup_no = unit;
 				break;
 			case "close":
 				m_close = unit;
@@ -73,7 +73,7 @@ public class PauseManager : MonoBehaviour {
 			m_pause_time += Time.deltaTime;
 			// Caps the counter so it cannot grow without bound during a very long pause.
 			if (m_pause_time > 100000) {
-				m_pause_time = 10000;
+				m_pause_time = 100000;
 			}
 		} else {
 			m_pause_time = 0;
@@ -107,7 +107,7 @@ public class PauseManager : MonoBehaviour {
 					m_giveup_yes = unit;
 					break;
 				case "giveup_no":
-					m_sound_on = unit;
+					m_giveup_no = unit;
 					break;
 				case "close":
 					m_close = unit;
@@ -130,7 +130,7 @@ public class PauseManager : MonoBehaviour {
 					m_giveup_yes = unit;
 					break;
 				case "giveup_no":
-					m_sound_on = unit;
+					m_giveup_no = unit;
 					break;
 				case "close":
 					m_close = unit;

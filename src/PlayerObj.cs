@@ -478,7 +478,7 @@ public class PlayerObj : MonoBehaviour
 						}
 						
 					}
-					else if(px < lane_xx)
+					else
 					{
 						distance = px + ((px - lane_xx)/-30);
 								
@@ -581,7 +581,7 @@ public class PlayerObj : MonoBehaviour
 						}
 						
 					}
-					else if(px < lane_xx)
+					else
 					{
 						distance = px + ((px - lane_xx)/-30);
 								
@@ -888,10 +888,11 @@ public class PlayerObj : MonoBehaviour
 	
 	private void UpdateEffect()
 	{
+		// Runs on every other frame only, so its timers count two frames a call.
 		if(game.GetEndId() == 2)
 		{
-			_end_time += Define.DELTA_TIME;
-			_zzz_time -= Define.DELTA_TIME;
+			_end_time += Define.DELTA_TIME * 2;
+			_zzz_time -= Define.DELTA_TIME * 2;
 			
 			// After 1s of end state 2, a "zzz" appears every second, with its x offset alternating
 			// between -20 and +20 (rx * 100).
@@ -1020,7 +1021,7 @@ public class PlayerObj : MonoBehaviour
 		
 		if(_damage_time > 0)
 		{
-			_damage_time -= Define.DELTA_TIME;
+			_damage_time -= Define.DELTA_TIME * 2;
 			//点滅
 			int t = (int)(Time.realtimeSinceStartup * 1000);
 			

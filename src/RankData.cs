@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// One row of the ranking. The sample values set in Start are replaced by SetData.
+/// One row of the ranking. Start sets sample values only on a row that no call has set up yet;
+/// SetData replaces them.
 /// </summary>
 public class RankData : MonoBehaviour
 {
@@ -18,9 +19,12 @@ public class RankData : MonoBehaviour
 	
 	void Start ()
 	{
-		m_user_name = "404abc";
-		m_rank = 0;
-		m_score = 987654321;
+		if(m_fram == null)
+		{
+			m_user_name = "404abc";
+			m_rank = 0;
+			m_score = 987654321;
+		}
 		
 		Init();
 	}

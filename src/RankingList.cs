@@ -32,7 +32,8 @@ public class RankingList : MonoBehaviour
 		m_move_total = 0;
 		m_move_add = 0;
 		
-		if(m_rank_datas == null)
+		// The lookup gives an empty array, not null, when the list has no rows.
+		if(m_rank_datas == null || m_rank_datas.Length == 0)
 		{
 			return false;
 		}

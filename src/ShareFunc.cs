@@ -38,9 +38,9 @@ public class ShareFunc {
                 ans = "0" + ans;
             }
         }
-        // Example: "1234567" with digit 7 gives d = 1 and one comma, "1234,567"; only digit/3 - 1
-        // commas are inserted.
-        d = digit/3-1;
+        // A comma between each group of three digits: "1234567" with digit 7 gives d = 2,
+        // "1,234,567".
+        d = (digit-1)/3;
         if(d < 0L) { d = 0L;}
         for(int i=0; i<d; i++) {
             // Each earlier comma shifts positions by one, so the offset counts 3 digits per group

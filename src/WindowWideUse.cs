@@ -218,6 +218,8 @@ bool mIsPressed;
 		switch(effect){
 		case EFFECT_TYPE_NONE:
 			m_effect = TYPE_NONE;
+			// Full size again, also after a pop-down left the parts at its enlarged end state.
+			SetScale(1f,1f);
 			foreach(UISprite sp in m_parts){
 				sp.enabled = set_enabled;
 			}
@@ -340,7 +342,8 @@ bool mIsPressed;
 		m_center.transform.localScale = new Vector3(center_use_width*1.1f,center_use_height*1.1f,1f);
 		
 		Vector3 root_pos = transform.position;
-		Vector3 temp_pos = new Vector3(root_pos.x*KARI_RATE,root_pos.y*KARI_RATE,1f);
+		// The root in pixels, so the corners below convert root and offset to world units together.
+		Vector3 temp_pos = new Vector3(root_pos.x*Define.RATE,root_pos.y*Define.RATE,1f);
 		
 		
 		float w_offset = 0;

@@ -124,10 +124,17 @@ public class GameplayTests
 		Assert.Equal(new[] { "life_1", "life_1", "life_2" }, Host.Find("life").GetComponentsInChildren<UISprite>().Select(s => s.spriteName));
 		play.Do("wait 0.05");
 		Assert.Contains(player.GetComponent<UISprite>().alpha, new[] { 0.4f, 0.8f });
+		Assert.True(play.Until(() => player.CheckCollision(), 0.5f));
 		hit = Hit(play, player);
 		Assert.Equal(1, player.GetLife());
 		Assert.Contains("[sound] break", hit);
 		Assert.Contains("[sound] life_down", hit);
+		// The broken obstacle shows frame 1, then frame 2 from 40% of its 0.5 s break on.
+		ObstacleChip broken = Placed<ObstacleChip>().Single(o => o.GetUse() > 0 && o.GetAlive() <= 0);
+		play.Do("wait 0.05");
+		Assert.EndsWith("_1", Sprite(broken));
+		play.Do("wait 0.25");
+		Assert.EndsWith("_2", Sprite(broken));
 
 		Assert.True(play.Until(() => play.Game.GetEndId() != 0));
 		Assert.Equal(0, player.GetLife());
@@ -153,12 +160,17 @@ public class GameplayTests
 		Assert.Equal(3, player.GetLife());
 		Assert.Contains("[sound] life_down", Hit(play, player));
 		Assert.Equal(2, player.GetLife());
+		Assert.Contains("[sound] life_down", Hit(play, player));
+		Assert.Equal(1, player.GetLife());
 		Assert.Contains("[sound] life_up", Hit(play, player));
-		Assert.Equal(3, player.GetLife());
+		Assert.Equal(2, player.GetLife());
 
-		play = Play.Enter(4);
+		// A run on stage 4 whose first hit is an attack-2 enemy.
+		play = new Play(save: Play.SaveWithStage(4), seed: 3);
+		play.Do("wait 1", "press play", "wait 1", "press go", "wait 0.5");
 		player = play.Get<PlayerObj>("Player");
-		Hit(play, play.Get<PlayerObj>("Player"));
+		Hit(play, player);
+		Assert.Equal(1, player.GetLife());
 		Hit(play, player);
 		Assert.Equal(0, player.GetLife());
 		Assert.Equal(Define.GAME_END_ID_OVER, play.Game.GetEndId());
@@ -190,7 +202,13 @@ public class GameplayTests
 		Assert.True(play.Game.GetMaxCombo() > 0 && play.Game.GetScore() > 0);
 		Assert.Equal(Define.GAME_END_ID_CLEA, play.Game.GetEndId());
 		Assert.Equal(3, PlayerPrefs.GetInt(Define.SAVE_DATA_STAGE));
-		Assert.Contains("[sound] finish", play.Do("wait 7"));
+		// Back at the start the runner sleeps: a "zzz" after one second, then every second.
+		from = play.output.GetStringBuilder().Length;
+		Func<int> zzz = () => Host.Find("Effects").GetComponentsInChildren<EffectChip>().Count(e => e.GetUse() > 0 && e.GetSpriteName().StartsWith("effect_zzz"));
+		Assert.True(play.Until(() => zzz() == 1, 1.1f));
+		Assert.True(play.Until(() => zzz() == 2, 1.1f));
+		play.Do("wait 5");
+		Assert.Contains("[sound] finish", play.output.ToString().Substring(from));
 		Assert.Contains("sprite finish_image (finish_image)", play.Show("Result"));
 	}
 

@@ -9,9 +9,11 @@ public class RulesTests
 	{
 		Assert.Equal("0", ShareFunc.ConverNumber(0, 0));
 		Assert.Equal("123", ShareFunc.ConverNumber(123, 0));
-		Assert.Equal("00042", ShareFunc.ConverNumber(42, 5));
+		Assert.Equal("00,042", ShareFunc.ConverNumber(42, 5));
 		Assert.Equal("999", ShareFunc.ConverNumber(12345, 3));
+		Assert.Equal("1,234", ShareFunc.ConverNumber(1234, 0));
 		Assert.Equal("123,456", ShareFunc.ConverNumber(123456, 0));
+		Assert.Equal("1,234,567", ShareFunc.ConverNumber(1234567, 0));
 		Assert.Equal("000,001,234", ShareFunc.ConverNumber(1234, 9));
 	}
 

@@ -18,7 +18,11 @@ public class ScreenTests
 	{
 		Play play = InControl(2);
 		Assert.Empty(play.Show("Pause"));
-		play.Do("press pause", "wait 0.5");
+		play.Do("press pause");
+		// A second tap within the cooldown toggles nothing: one press sound, and the button lifts.
+		Assert.Single(System.Text.RegularExpressions.Regex.Matches(play.Do("press pause"), "menu_push"));
+		Assert.Equal("b_pause_1", Host.Find("pause").GetComponent<UISprite>().spriteName);
+		play.Do("wait 0.5");
 		Assert.Equal(0f, Time.timeScale);
 		float distance = play.Get<PlayerObj>("Player").GetCurrentDistance();
 		play.Do("wait 1");
