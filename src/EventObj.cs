@@ -76,10 +76,10 @@ public class EventObj : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
-		float rate = this._map_mgr.GetCurrentDistance ();
+		float map_pos = this._map_mgr.GetCurrentDistance ();
 		
 		// Screen offset of the prop. It is only moved while within ±650 of the view.
-		float disp = ((-650) + this._pos) - rate;
+		float disp = ((-650) + this._pos) - map_pos;
 
         this._current_time += Define.DELTA_TIME;
 		
@@ -142,8 +142,8 @@ public class EventObj : MonoBehaviour {
             else if ("tent" == this.name)
             {
                 // The tent sprite alternates every whole second.
-                int move = (int)this._current_time;
-                if((move %2) == 0)
+                int sec = (int)this._current_time;
+                if((sec %2) == 0)
                 {
                     _image.spriteName = "obj_0_0_0";
                 }

@@ -290,7 +290,7 @@ public class GameManager : MonoBehaviour {
 		int lane_0 = 0;
 		int lane_1 = 0;
 		int wait = 0;
-		int green_obj = 0;
+		int prev_obj = 0;
 		int same_enemy = 0;
 		int same_item = 0;
 		int same_obstacle = 0;
@@ -399,14 +399,14 @@ public class GameManager : MonoBehaviour {
 					lane_0 = Random.Range(map_mgr.GetLaneMin(), map_mgr.GetLaneMax());
 				}
 
-				green_obj = 0;
+				prev_obj = 0;
 				for(j=map_mgr.GetLaneMin(); j<map_mgr.GetLaneMax(); j++){
 					if(lane_0 != j){
 						int pt = 0;
-						// green_obj holds the kind placed in the previous lane of this row. After
+						// prev_obj holds the kind placed in the previous lane of this row. After
 						// a run of the same kind, the pt cases below leave that kind's band out of
 						// the next draw.
-						switch(green_obj){
+						switch(prev_obj){
 						case 1:
 							same_enemy++;
 							same_item = 0;
@@ -535,7 +535,7 @@ public class GameManager : MonoBehaviour {
 							enemy_obj.mode = 1;
 		
 							enemy_obj_num++;
-							green_obj = 1;
+							prev_obj = 1;
 						} else if(pop_rand <= m_current_map_dat.pop_enemy + m_current_map_dat.pop_life){
 							if(item_num < item_max){
 								obj_item = m_items[item_num];
@@ -548,7 +548,7 @@ public class GameManager : MonoBehaviour {
 							obj_item.map = map_mgr;
 							obj_item.game = this;
 							item_num++;
-							green_obj = 2;
+							prev_obj = 2;
 						} else if(pop_rand <= m_current_map_dat.pop_enemy + m_current_map_dat.pop_life + m_current_map_dat.pop_obj) {
 							if(obstacle_num < obstacle_max){
 								obj_obstacle = m_obstacles[obstacle_num];
@@ -558,8 +558,8 @@ public class GameManager : MonoBehaviour {
 							obj_obstacle.transform.parent = object_panel.transform;
 							obj_obstacle.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
 							// Roughly 70% of obstacles use the first kind and 30% the second.
-							int drt = Random.Range(1, 101);
-							if(drt <= 70){
+							int obstacle_rand = Random.Range(1, 101);
+							if(obstacle_rand <= 70){
 								// だんぼーる
 								obj_obstacle.SetObstacleData(stage_type, 1, 1, j, i);
 							} else {
@@ -569,9 +569,9 @@ public class GameManager : MonoBehaviour {
 							obj_obstacle.map = map_mgr;
 							obj_obstacle.game = this;
 							obstacle_num++;
-							green_obj = 3;
+							prev_obj = 3;
 						} else {
-							green_obj = 0;
+							prev_obj = 0;
 						}
 					}
 				}

@@ -136,8 +136,8 @@ public class ItemChip : MonoBehaviour {
             in_range = true;
             // The displayed image alternates each second between "item_1" and "item_2", regardless
             // of the image index passed to SetItemData.
-            int moe = (int)_alive_time;
-            if ((moe % 2) == 1)
+            int sec = (int)_alive_time;
+            if ((sec % 2) == 1)
             {
                 _img.spriteName = "item_" + 1;
             }

@@ -187,7 +187,7 @@ public class ResultManager : MonoBehaviour {
 	/// <summary>
 	/// The first tap only skips the animation; it returns true while the summary was still playing.
 	/// </summary>
-	public bool Chick() {
+	public bool Click() {
 		if (!m_end) {
 			SkipResult();
 			return true;

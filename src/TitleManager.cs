@@ -184,18 +184,18 @@ public class TitleManager : MonoBehaviour {
 		// タイトルBGMを開始する処理
 		if ( !m_bgm_flag ) {
 			
-			AudioManager auido = app_main.GetAudioManager();
-			string bgm_name = auido.currentPlayBGM();
+			AudioManager audio = app_main.GetAudioManager();
+			string bgm_name = audio.currentPlayBGM();
 			// For the first 0.5 seconds any other track is stopped. After that the title track
 			// starts unless it is already playing. The flag then ends the check until the next
 			// SetEnabled.
 			if ( m_scene_time > 0.5f ) {
 				if ( bgm_name == null || bgm_name != "title_stageselect_scores" ) {
-					auido.PlayBGM("title_stageselect_scores");
+					audio.PlayBGM("title_stageselect_scores");
 				}
 				m_bgm_flag = true;
 			} else if ( bgm_name != null && bgm_name != "title_stageselect_scores" ) {
-				auido.StopBGM();
+				audio.StopBGM();
 			}
 		}
 	}

@@ -22,7 +22,7 @@ public class UIResultBgClick : MonoBehaviour {
         mIsPressed = isPressed;
         // Acts on release and ignores releases within the interval of the last one.
         if (!isPressed && mNextClick < Time.realtimeSinceStartup) {
-            result.Chick();
+            result.Click();
             mNextClick = Time.realtimeSinceStartup + interval;
         }
     }
