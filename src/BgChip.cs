@@ -34,8 +34,8 @@ public class BgChip : MonoBehaviour {
 	
 				// Pixel offsets are divided by Define.RATE into world units; with RATE 490, x=980
 				// maps to 2.0.
-				xx = (float)(init_x + x*add_x) / Define.RATE;
-				yy = (float)(init_y - y*add_y) / Define.RATE;
+				xx = (init_x + x*add_x) / Define.RATE;
+				yy = (init_y - y*add_y) / Define.RATE;
 
 				spr = (UISprite)Instantiate(chip, new Vector3(xx,yy,this.transform.position.z), Quaternion.identity);
 				spr.spriteName = bg_name;

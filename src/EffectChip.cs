@@ -212,7 +212,7 @@ public class EffectChip : MonoBehaviour {
         //時間当たりの移動
         //算出
         if ((add_x != 0f) || (add_y != 0f) || (move_rate_x != 0f) || (move_rate_y != 0f)) {
-            float sec = (float)diff_ms / 1000f;
+            float sec = diff_ms / 1000f;
             //移動
             if (add_x != 0f || add_y != 0f) {
                 offset_x += add_x * sec;

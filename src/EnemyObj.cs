@@ -87,7 +87,7 @@ public class EnemyObj : MonoBehaviour {
  
         // First spawn is delayed by 0 to 30% of the spawn interval, so identical enemies do not
         // fire in sync.
-        m_create_time = ((float)create_time / 1000f) * ( (float)Random.Range(1, 100) /100f ) * 0.3f;
+        m_create_time = (create_time / 1000f) * ( Random.Range(1, 100) /100f ) * 0.3f;
 
         m_img.alpha= 1f;
         SetUse(1);

@@ -48,25 +48,21 @@ public class EventObj : MonoBehaviour {
         switch (this.name) {
 			case "tent":
 				this._pos = 400f;
-				float may = (-650f + this._pos);
-				this.transform.position = new Vector3 (0f, may / Define.RATE, this.transform.position.z/Define.RATE );
+				this.transform.position = new Vector3 (0f, (-650f + this._pos) / Define.RATE, this.transform.position.z/Define.RATE );
                 break;
             case "keep_out":
                 this._pos =  this._map_mgr.GetEndDistance() + 300f ;
-                float may4 = (-650f + this._pos);
-                this.transform.position = new Vector3(0f, may4 / Define.RATE, this.transform.position.z / Define.RATE);
+                this.transform.position = new Vector3(0f, (-650f + this._pos) / Define.RATE, this.transform.position.z / Define.RATE);
                 break;
             case "treasure":
 				// The treasure and the sword share the same spot, 90 units past the end distance.
 				this._pos = this._map_mgr.GetEndDistance() + 100f - 10f;
-				float may2 = (-650f + this._pos);
-				this.transform.position = new Vector3 (0f, may2 /  Define.RATE, this.transform.position.z /  Define.RATE );
+				this.transform.position = new Vector3 (0f, (-650f + this._pos) /  Define.RATE, this.transform.position.z /  Define.RATE );
                 _image.spriteName = "treasure_1";
                 break;
             case "sword":
                 this._pos = this._map_mgr.GetEndDistance() + 100f - 10f;
-                float may3 = (-650f + this._pos);
-                this.transform.position = new Vector3(0f, may3 / Define.RATE, this.transform.position.z / Define.RATE);
+                this.transform.position = new Vector3(0f, (-650f + this._pos) / Define.RATE, this.transform.position.z / Define.RATE);
                 this._image.enabled = false;
                 break;
 

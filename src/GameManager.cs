@@ -879,7 +879,7 @@ public class GameManager : MonoBehaviour {
 		
 		// Multiplier grows by 0.1 per combo step and is capped at 5. For example a combo of 11
 		// gives 2.0, so 15 points become 30.
-		float rate = 1.0f + (((float)m_combo - 1.0f) * 0.1f);
+		float rate = 1.0f + ((m_combo - 1.0f) * 0.1f);
 		if(rate < 1.0f)rate = 1.0f;
 		if(rate > 5.0f)rate = 5.0f;
 		

@@ -65,19 +65,19 @@ public class ObstacleChip : MonoBehaviour {
 		
 
 		// Row y maps to (y + 12) * 100 - 650, so row 0 gives 550.
-		_distance_y = (float)((y + 7 + 5)*100-650)+0f;
+		_distance_y = (y + 7 + 5)*100-650;
 
 		// 当たり判定計算用
 		if ( stage_id > 0 ) {
 			// Lane x maps to x * 100 - 250, so lane 0 gives -250 and lane 5 gives 250.
-			_distance_x = x*100-250+0f;
+			_distance_x = x*100-250;
 		} else {
 			// Stage 0 obstacles get type -1, which CollisionPlayer always skips.
 			_type = -1;
 			_distance_x = 0f;
 		}
 
-		transform.position = new Vector3( (float)_distance_x/Define.RATE, (float)_distance_y/Define.RATE, transform.parent.transform.position.z );
+		transform.position = new Vector3( _distance_x/Define.RATE, _distance_y/Define.RATE, transform.parent.transform.position.z );
 		_old_distance_y = transform.position.y;
 	}
 	
@@ -181,7 +181,7 @@ public class ObstacleChip : MonoBehaviour {
 		float pos_x = 0;
 		
 		// Without a map the scroll offset stays 0.
-		if ( (bool)map ) {
+		if ( map ) {
 			map_pos_y = map.GetCurrentDistance();
 		}
 		
@@ -197,7 +197,7 @@ public class ObstacleChip : MonoBehaviour {
 			
 			_old_distance_y = transform.position.y;
 			
-			transform.position = new Vector3( (float)_distance_x/Define.RATE, (float)pos_y/Define.RATE, transform.parent.transform.position.z );
+			transform.position = new Vector3( _distance_x/Define.RATE, pos_y/Define.RATE, transform.parent.transform.position.z );
 		}
 
 		// 壊れた時のアニメーション

@@ -23,7 +23,6 @@ public class UIGameBtnPauseMode : MonoBehaviour {
         // Actions run on release, and only after the interval has passed since the last action; a
         // press, or a release inside the interval, only plays a sound.
         if (!isPressed && mNextClick < Time.realtimeSinceStartup) {
-            bool modeChen = false;
             if(name.IndexOf("close") != -1) {
                 // The close button and both give-up buttons all toggle pause; "yes" also returns
                 // to the main scene.
