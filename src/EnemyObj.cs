@@ -69,13 +69,13 @@ public class EnemyObj : MonoBehaviour {
 
 
         // Initial knock-off velocity when hit: upward, with a random left or right sideways kick.
-        m_lost_move_y = -11;
+        m_lost_move_y = Define.ENEMY_LOST_MOVE_Y_INIT;
         if (Random.Range(0,2) == 0)
         {
-            m_lost_move_x = 9;
+            m_lost_move_x = Define.ENEMY_LOST_MOVE_X_INIT;
         }
         else {
-            m_lost_move_x = -9;
+            m_lost_move_x = -Define.ENEMY_LOST_MOVE_X_INIT;
         }
         m_upd_count = 0;
         mode = 0;
@@ -159,16 +159,16 @@ public class EnemyObj : MonoBehaviour {
         // direct hit radius.
         l = (dist_x * dist_x) + (dist_y * dist_y);
 
-        if (l <= 65 * 65)
+        if (l <= Define.COLLISION_DISTANCE)
         {
             Break(player);
         }
-        else if (l <= 6337) {
+        else if (l <= Define.COLLISION_DISTANCE_L) {
             dist_y = (this.m_old_distance_y - player.transform.position.y) * Define.RATE;
             l = (dist_x * dist_x) + (dist_y * dist_y);
             if (m_dat_move > 0)
             {
-                if (l <= 2957)
+                if (l <= Define.COLLISION_DISTANCE_S)
                 {
                     Break(player);
                 }
@@ -284,7 +284,7 @@ public class EnemyObj : MonoBehaviour {
         if (m_lost_count > 0 && m_lost_count < 60 && add_sec > 0 )
         {
             m_lost_move_x *= 0.97f;
-            m_lost_move_y += -0.5f;
+            m_lost_move_y += Define.ENEMY_LOST_MOVE_Y_ADD;
             m_distance_y += m_lost_move_y;
             m_distance_x += m_lost_move_x;
         }
@@ -398,16 +398,16 @@ public class EnemyObj : MonoBehaviour {
         {
             div2 = 2;
 
-            div = ms / 500;
-            motion = 1 + (div % div2);
+            div = ms / Define.ENEMY_MOTION_NOMAL_B_SPEED;
+            motion = Define.ENEMY_MOTION_NOMAL_B_S + (div % div2);
             m_img.spriteName = "enemy_" + m_image_idx + "_" + motion;
         }
         else
         {
             div2 = 2;
-            div = ms / 500;
+            div = ms / Define.ENEMY_MOTION_NOMAL_F_SPEED;
 
-            motion = 3 + (div % div2);
+            motion = Define.ENEMY_MOTION_NOMAL_F_S + (div % div2);
             m_img.spriteName = "enemy_" + m_image_idx + "_" + motion;
         }
     }

@@ -87,7 +87,7 @@ public class EventObj : MonoBehaviour {
                     if (this.game.GetMode() >= PlayerObj.STATE_ID.FRONT_GUARD){
                         // The sword appears 0.25 s after the player enters a guard-or-later mode.
                         // The sound plays only on the hidden-to-shown transition.
-                        if (m_sword_get_time > 0.25f) {
+                        if (m_sword_get_time > Define.SWORD_GET_DELAY) {
                             if (this._image.enabled == false) {
                                 AudioManager audio = this.game.GetAudioManager();
                                 audio.PlaySE("sword_get");

@@ -68,21 +68,21 @@ public class FadeBase : MonoBehaviour
             this._effect_time += Time.deltaTime;
 
             _effect_rate = 0f;
-            if (_effect_time <= 0.3f){
+            if (_effect_time <= Define.SCENE_CHANGE_START){
                 _effect_state = EFFECT_STATE_ID_START;
-                _effect_rate = _effect_time / 0.3f;
-            }else if (_effect_time <= 0.4f){
+                _effect_rate = _effect_time / Define.SCENE_CHANGE_START;
+            }else if (_effect_time <= Define.SCENE_CHANGE_START + Define.SCENE_CHANGE_WAIT){
                 _effect_state = EFFECT_STATE_ID_WAIT;
-                _effect_rate = (_effect_time - 0.3f) / 0.1f;
+                _effect_rate = (_effect_time - Define.SCENE_CHANGE_START) / Define.SCENE_CHANGE_WAIT;
                 //コールバック
                 if (_call_back != null){
                     _call_back();
                     _call_back = null;
                 }
             }
-            else if (_effect_time <= 0.70000005f){
+            else if (_effect_time <= Define.SCENE_CHANGE_START + Define.SCENE_CHANGE_WAIT + Define.SCENE_CHANGE_END){
                 _effect_state = EFFECT_STATE_ID_END;
-                _effect_rate = (_effect_time - (0.4f)) / 0.3f;
+                _effect_rate = (_effect_time - (Define.SCENE_CHANGE_START + Define.SCENE_CHANGE_WAIT)) / Define.SCENE_CHANGE_END;
             }else{
                 _effect_state = EFFECT_STATE_ID_FINISH;
                 _effect_rate = 1f;

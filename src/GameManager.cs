@@ -49,7 +49,7 @@ public class GameManager : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		Application.targetFrameRate					= 60;
+		Application.targetFrameRate					= Define.FPS;
 		m_score										= 0;
 		m_sword_get_wait							= 0.0f;
 		m_scene_time								= 0.0f;
@@ -65,7 +65,7 @@ public class GameManager : MonoBehaviour {
 
 	public void Init()
 	{
-		m_sword_get_wait							= 3.0f;
+		m_sword_get_wait							= Define.SWORD_GET_WAIT;
 
 		m_current_stage_id							= 1;
 		m_pause										= false;
@@ -124,7 +124,7 @@ public class GameManager : MonoBehaviour {
 	// Create Stage
 	public void StageCreate(int stage_id)
 	{
-		m_sword_get_wait							= 3.0f;
+		m_sword_get_wait							= Define.SWORD_GET_WAIT;
 
 		m_current_stage_id							= stage_id;
 		m_pause										= false;
@@ -559,7 +559,7 @@ public class GameManager : MonoBehaviour {
 							obj_obstacle.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
 							// Roughly 70% of obstacles use the first kind and 30% the second.
 							int obstacle_rand = Random.Range(1, 101);
-							if(obstacle_rand <= 70){
+							if(obstacle_rand <= Define.OBSTACLE_DAMAGE_POP){
 								// だんぼーる
 								obj_obstacle.SetObstacleData(stage_type, 1, 1, j, i);
 							} else {
@@ -879,9 +879,9 @@ public class GameManager : MonoBehaviour {
 		
 		// Multiplier grows by 0.1 per combo step and is capped at 5. For example a combo of 11
 		// gives 2.0, so 15 points become 30.
-		float rate = 1.0f + ((m_combo - 1.0f) * 0.1f);
+		float rate = 1.0f + ((m_combo - 1.0f) * Define.COMBO_CHAIN_ADD);
 		if(rate < 1.0f)rate = 1.0f;
-		if(rate > 5.0f)rate = 5.0f;
+		if(rate > Define.COMBO_CHAIN_MAX_RATE)rate = Define.COMBO_CHAIN_MAX_RATE;
 		
 		add_score = Mathf.CeilToInt(add_score * rate);
 		
@@ -1027,7 +1027,7 @@ public class GameManager : MonoBehaviour {
 
 		m_scene_time += Define.DELTA_TIME;
 		//BGM CALL
-		if (m_scene_time > 5.0f && player.GetMode() == Define.PL_MODE_NOMAL && !m_bgm_flag) {
+		if (m_scene_time > Define.GAME_COCK_TIME && player.GetMode() == Define.PL_MODE_NOMAL && !m_bgm_flag) {
 			player.ChangeMode(1);
 			//鳴らす
 			AudioManager	mgr = app_main.GetAudioManager();
@@ -1092,7 +1092,7 @@ public class GameManager : MonoBehaviour {
 			} else {
 				// At time scale 0 deltaTime is 0, so one 60 fps frame is counted so that a delayed
 				// unpause can still finish.
-				m_change_time -= 0.016666668f;
+				m_change_time -= Define.FPS_ONE_TIME;
 			}
 			// 遅延終了
 			if(m_change_time <= 0.0f){

@@ -92,7 +92,7 @@ public class GameUIManager : MonoBehaviour {
 	public void SetScore(long score)
 	{
 		// Score is formatted with the digit count 9 before the label prefix is added.
-		string sc = ShareFunc.ConverNumber(score, 9);
+		string sc = ShareFunc.ConverNumber(score, Define.GAME_SCORE_DIGIT);
 		m_score.text = "SCORE:" + sc;
 	}
 }

@@ -69,7 +69,7 @@ public class ItemChip : MonoBehaviour {
         l = (x * x) + (y * y);
         // Pickup radius is 65 units, compared squared. Pickup happens whether or not the sword is
         // held.
-        if( l <= 65 * 65){
+        if( l <= Define.COLLISION_DISTANCE){
             player.CollisionItem(this);
             if (game.GetSword() >0) {
                 _lost_count = 1;

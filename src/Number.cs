@@ -29,7 +29,7 @@ public class Number : MonoBehaviour {
 		if ( keta < 1 ) {
 			keta = 1;
 		}
-		if ( keta >= 6 ) {
+		if ( keta >= NUM_KETA ) {
 			keta = 5;
 		}
 		

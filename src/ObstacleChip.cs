@@ -113,7 +113,7 @@ public class ObstacleChip : MonoBehaviour {
 		// 三平方の定理
 		length = (x*x) + (y*y);
 		// 当たり判定の距離の平方と比べて小さかったら当たり
-		if(length<=65*65) {
+		if(length<=Define.COLLISION_DISTANCE) {
 			Break(player);
 		}
 	}

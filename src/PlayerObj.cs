@@ -97,7 +97,7 @@ public class PlayerObj : MonoBehaviour
 		
 		_current_motion_time = 0;
 		_alive_time = 0;
-		_life = 3;
+		_life = Define.PLAYER_LIFE;
 		_current_distance = distance;
 		Arrangement(distance);
 		
@@ -606,7 +606,7 @@ public class PlayerObj : MonoBehaviour
 				
 				if(px > pos)
 				{
-					distance = px - 8 * _move_lane_rate;
+					distance = px - Define.PLAYER_MOVE_SPEED_LR * _move_lane_rate;
 					if(distance <= pos)
 					{
 						distance = pos;
@@ -616,7 +616,7 @@ public class PlayerObj : MonoBehaviour
 				}
 				else if(px < pos)
 				{
-					distance = px + 8 * _move_lane_rate;
+					distance = px + Define.PLAYER_MOVE_SPEED_LR * _move_lane_rate;
 					if(distance >= pos)
 					{
 						distance = pos;
@@ -647,9 +647,9 @@ public class PlayerObj : MonoBehaviour
 		{
 			_life++;
 			
-			if(_life > 3)
+			if(_life > Define.PLAYER_LIFE)
 			{
-				_life = 3;
+				_life = Define.PLAYER_LIFE;
 				
 				if(m_audio != null){m_audio.PlaySE("life_up");}
 			}
@@ -681,7 +681,7 @@ public class PlayerObj : MonoBehaviour
 				if(_life > 0)
 				{
 					// A hit grants 0.5s of invulnerability; see CheckCollision.
-					_damage_time = 0.5f;
+					_damage_time = Define.PLAYER_DAMGE_TIME;
 				}
 				else
 				{
@@ -706,7 +706,7 @@ public class PlayerObj : MonoBehaviour
 					
 					game.CreateEffect("effect_slash", 0, 0, transform, -5.0f);
 					
-					_damage_time = 0.5f;
+					_damage_time = Define.PLAYER_DAMGE_TIME;
 				}
 				else
 				{
@@ -759,7 +759,7 @@ public class PlayerObj : MonoBehaviour
 						}
 					}
 					
-					_damage_time = 0.5f;
+					_damage_time = Define.PLAYER_DAMGE_TIME;
 				}
 				else
 				{
@@ -800,7 +800,7 @@ public class PlayerObj : MonoBehaviour
 			return ;
 		}
 		// Normalized to 60 fps: when DELTA_TIME is 1/60 the factor is 1.
-		float add = speed * mode * (Define.DELTA_TIME/0.016666668f);
+		float add = speed * mode * (Define.DELTA_TIME/Define.FPS_ONE_TIME);
 		
 		UILabel playerLabel = game.gameObject.GetComponentInChildren<UILabel>();
 		
@@ -862,8 +862,8 @@ public class PlayerObj : MonoBehaviour
 		if(mode < 0)
 		{
 			cnt = 2;
-			t = time / 500 ;
-			index = 3 + t % cnt;
+			t = time / Define.PLAYER_MOTION_NOMAL_B_SPEED ;
+			index = Define.PLAYER_MOTION_NOMAL_B_S + t % cnt;
 			
 			_image.spriteName = "player_1_" + index;
 		}
@@ -871,8 +871,8 @@ public class PlayerObj : MonoBehaviour
 		{
 			
 			cnt = 2;
-			t = time / 500 ;
-			index = 1 + t % cnt;
+			t = time / Define.PLAYER_MOTION_NOMAL_F_SPEED ;
+			index = Define.PLAYER_MOTION_NOMAL_F_S + t % cnt;
 			
 			_image.spriteName = "player_1_" + index;
 		}

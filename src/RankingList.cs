@@ -132,7 +132,7 @@ public class RankingList : MonoBehaviour
 			if(m_move_add != 0)
 			{
 				// After release the momentum decays 7.5% per frame and stops below 0.5.
-				m_move_add = m_move_add - (m_move_add * 0.075f);
+				m_move_add = m_move_add - (m_move_add * Define.RANKING_FLICK_RESITANCE_RELEASE);
 				
 				if(Mathf.Abs(m_move_add) < 0.5f)
 				{

@@ -42,9 +42,9 @@ public class ScoresManager : MonoBehaviour {
 			} else if (unit.name == "tutorial_1") {
 				unit.transform.position = new Vector3(m_base_pos.x, m_base_pos.y, m_base_pos.z);
 			} else if (unit.name == "tutorial_2") {
-				unit.transform.position = new Vector3(m_base_pos.x + 700f / Define.RATE, m_base_pos.y, m_base_pos.z);
+				unit.transform.position = new Vector3(m_base_pos.x + Define.TUTORIAL_POS_ADD_X / Define.RATE, m_base_pos.y, m_base_pos.z);
 			} else if (unit.name == "tutorial_3") {
-				unit.transform.position = new Vector3(m_base_pos.x + 1400f / Define.RATE, m_base_pos.y, m_base_pos.z);
+				unit.transform.position = new Vector3(m_base_pos.x + Define.TUTORIAL_POS_ADD_X * 2 / Define.RATE, m_base_pos.y, m_base_pos.z);
 			}
 			unit.enabled = is_enabled;
 		}
@@ -86,14 +86,14 @@ public class ScoresManager : MonoBehaviour {
 			// Moves 50 units per frame, not per second, so scroll speed depends on frame rate.
 			m_scroll += scroll_speed;
 			// Snaps to the slide boundary so m_count == m_target can end the scroll.
-			if (m_scroll >= m_target * 700) {
-				m_scroll = m_target * 700;
+			if (m_scroll >= m_target * Define.TUTORIAL_POS_ADD_X) {
+				m_scroll = m_target * Define.TUTORIAL_POS_ADD_X;
 				m_count = m_target;
 			}
 		} else {
 			m_scroll -= scroll_speed;
-			if (m_scroll <= m_target * 700) {
-				m_scroll = m_target * 700;
+			if (m_scroll <= m_target * Define.TUTORIAL_POS_ADD_X) {
+				m_scroll = m_target * Define.TUTORIAL_POS_ADD_X;
 				m_count = m_target;
 			}
 		}
@@ -103,9 +103,9 @@ public class ScoresManager : MonoBehaviour {
 			if (unit.name == "tutorial_1") {
 				unit.transform.position = new Vector3(m_base_pos.x + ((0 - m_scroll) / Define.RATE), m_base_pos.y, m_base_pos.z);
 			} else if (unit.name == "tutorial_2") {
-				unit.transform.position = new Vector3(m_base_pos.x + ((700 - m_scroll) / Define.RATE), m_base_pos.y, m_base_pos.z);
+				unit.transform.position = new Vector3(m_base_pos.x + ((Define.TUTORIAL_POS_ADD_X - m_scroll) / Define.RATE), m_base_pos.y, m_base_pos.z);
 			} else if (unit.name == "tutorial_3") {
-				unit.transform.position = new Vector3(m_base_pos.x + ((1400 - m_scroll) / Define.RATE), m_base_pos.y, m_base_pos.z);
+				unit.transform.position = new Vector3(m_base_pos.x + ((Define.TUTORIAL_POS_ADD_X * 2 - m_scroll) / Define.RATE), m_base_pos.y, m_base_pos.z);
 			}
 		}
 	}

@@ -154,7 +154,7 @@ public class SelectManager : MonoBehaviour {
 			string curr_bgm = am.currentPlayBGM();
 			// For the first half second a different track is stopped; after that, the menu track
 			// starts unless it is already playing.
-			if (m_scene_time > 0.5f) {
+			if (m_scene_time > Define.SCENE_BGM_DELAY) {
 				if (curr_bgm == null || curr_bgm != "title_stageselect_scores") {
 					am.PlayBGM("title_stageselect_scores");
 				}

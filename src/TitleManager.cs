@@ -71,7 +71,7 @@ public class TitleManager : MonoBehaviour {
 		
 		string[] datas = data.GetCreditDatas();
 
-		window.CreateLabel( datas, 305f );
+		window.CreateLabel( datas, Define.CREDIT_TEXT_INIT_POS_Y );
 	}
 
 	/// <summary>
@@ -189,7 +189,7 @@ public class TitleManager : MonoBehaviour {
 			// For the first 0.5 seconds any other track is stopped. After that the title track
 			// starts unless it is already playing. The flag then ends the check until the next
 			// SetEnabled.
-			if ( m_scene_time > 0.5f ) {
+			if ( m_scene_time > Define.SCENE_BGM_DELAY ) {
 				if ( bgm_name == null || bgm_name != "title_stageselect_scores" ) {
 					audio.PlayBGM("title_stageselect_scores");
 				}

@@ -20,7 +20,7 @@ public class UIRootScale : MonoBehaviour
 		// Base layout is 640×960; screens taller than 2:3 raise manualHeight, e.g. 640×1136 gives
 		// rate about 1.18 and height 1136.
 		int min = 960;
-		float rate = Screen.height * 640f / (Screen.width * 960f);
+		float rate = Screen.height * Define.WINDOW_W / (Screen.width * Define.WINDOW_H);
 		if(rate > 1){ min = (int)(min*rate);}
         if(m_root.manualHeight != min) {
             m_root.manualHeight = min;
