@@ -39,7 +39,7 @@ public class ApplicationMainManager : MonoBehaviour {
 		this.Init();
 		// Init must run before NextScene, which returns false while m_init is unset. From scene 0
 		// the title callback runs at once with no fade.
-		this.NextScene(1);
+		this.NextScene(Define.SCENE_ID_TITLE);
 		GooglePlayGames.PlayGamesPlatform.Activate();
 		dialog_window.CreateLabel(new string[]{Define.NETWORK_ERROR_TEXT}, 30.0f);
 
@@ -83,7 +83,7 @@ public class ApplicationMainManager : MonoBehaviour {
 	
 	public void PopDialog(){
 		dialog_window.SetLabel(Define.NETWORK_ERROR_TEXT, 0);
-		dialog_window.SetEnabled(true, 1);
+		dialog_window.SetEnabled(true, WindowWideUse.EFFECT_TYPE_POP);
 	}
 
 	public void PopDialogDebugGuest(){
@@ -104,28 +104,28 @@ public class ApplicationMainManager : MonoBehaviour {
 
 					switch(m_currnt_scene){
 
-					case 0:
+					case Define.SCENE_ID_INIT:
 						//なにもしない
 						break;
 
-					case 1:
+					case Define.SCENE_ID_TITLE:
 						audio_mrg.PlaySE(Define.SE_MENU_CANCEL);
 						m_android_btn = 1.0f;
 						break;
 
-					case 2:
+					case Define.SCENE_ID_SCORES:
 						audio_mrg.PlaySE(Define.SE_MENU_PUSH);
 						this.NextScene(Define.SCENE_ID_SELECT);
 						m_android_btn = 1.0f;
 						break;
 
-					case 3:
+					case Define.SCENE_ID_SELECT:
 						audio_mrg.PlaySE(Define.SE_MENU_PUSH);
 						this.NextScene(Define.SCENE_ID_TITLE);
 						m_android_btn = 1.0f;
 						break;
 
-					case 4:
+					case Define.SCENE_ID_GAME:
 						audio_mrg.PlaySE(Define.SE_MENU_PUSH);
 						m_game_mrg.ChangePause();
 						m_android_btn = 1.0f;
@@ -186,7 +186,7 @@ public class ApplicationMainManager : MonoBehaviour {
 
 			// The chosen stage is read before leaving select so gameCB builds the stage the player
 			// picked.
-			if(m_currnt_scene == 3){
+			if(m_currnt_scene == Define.SCENE_ID_SELECT){
 				m_stage_id = m_select_mrg.GetStageID();
 			}
 
@@ -194,34 +194,34 @@ public class ApplicationMainManager : MonoBehaviour {
 
 			// Reinitialises and recurses into title; m_currnt_scene is then overwritten with 0
 			// below, so the next title request fades.
-			case 0: // init
+			case Define.SCENE_ID_INIT: // init
 				this.Init();
-				this.NextScene(1);
+				this.NextScene(Define.SCENE_ID_TITLE);
 				break;
 
-			case 1: // title
-				if(m_currnt_scene == 0){
+			case Define.SCENE_ID_TITLE: // title
+				if(m_currnt_scene == Define.SCENE_ID_INIT){
 					this.titleCB();
 				}
 				else {
 					call_fnc = new FadeBase.CallBack(this.titleCB);
-					m_fade_mrg.SetFade("BlindFade", 4, call_fnc);		
+					m_fade_mrg.SetFade("BlindFade", BlindFade.EFFECT_MODE_ID_BLACK_V, call_fnc);		
 				}
 				break;
 			
-			case 2: // score
+			case Define.SCENE_ID_SCORES: // score
 				call_fnc = new FadeBase.CallBack(this.scoreCB);
-				m_fade_mrg.SetFade("NomalFade", 1, call_fnc);
+				m_fade_mrg.SetFade("NomalFade", NomalFade.EFFECT_MODE_ID_WHITE, call_fnc);
 				break;
 			
-			case 3: // select
+			case Define.SCENE_ID_SELECT: // select
 				call_fnc = new FadeBase.CallBack(this.selectCB);
-				m_fade_mrg.SetFade("BlindFade", 3, call_fnc);		
+				m_fade_mrg.SetFade("BlindFade", BlindFade.EFFECT_MODE_ID_WHITE_V, call_fnc);		
 				break;
 
-			case 4: // gameplay
+			case Define.SCENE_ID_GAME: // gameplay
 				call_fnc = new FadeBase.CallBack(this.gameCB);
-				m_fade_mrg.SetFade("BlindFade", 2, call_fnc);		
+				m_fade_mrg.SetFade("BlindFade", BlindFade.EFFECT_MODE_ID_BLACK_T, call_fnc);		
 				break;
 			
 			default:
@@ -233,7 +233,7 @@ public class ApplicationMainManager : MonoBehaviour {
 
 				// Leaving gameplay resets the game manager so the next stage starts from a clean
 				// state.
-				if(m_currnt_scene == 4){
+				if(m_currnt_scene == Define.SCENE_ID_GAME){
 					m_game_mrg.Init();
 				}
 
@@ -255,7 +255,7 @@ public class ApplicationMainManager : MonoBehaviour {
 
 		game_panel.transform.position = new Vector3(1000.0f, 0.0f, 0.0f);
 		this.Init();
-		this.NextScene(1);
+		this.NextScene(Define.SCENE_ID_TITLE);
 	}
 
 	public void titleCB(){

@@ -312,7 +312,7 @@ public class EnemyObj : MonoBehaviour {
                 {
                     // Spawns only while the player is in area 0 and not front-guarding. Otherwise
                     // it retries sooner, after 20% of the interval.
-                    if (game.GetPlayer().GetMode() != PlayerObj.STATE_ID.FRONT_GUARD && game.GetPlayer().GetCurrentPlayerArea() == 0 ) {
+                    if (game.GetPlayer().GetMode() != PlayerObj.STATE_ID.FRONT_GUARD && game.GetPlayer().GetCurrentPlayerArea() == Define.PLAYER_POS_TYPE_NOMAL ) {
                         if (m_audio == null)
                         {
                             m_audio = this.game.GetAudioManager();
@@ -418,7 +418,7 @@ public class EnemyObj : MonoBehaviour {
         if (mode < 0)
         {
             // Type 3 enemies vanish outright when switched to a negative mode.
-            if (m_type == 3)
+            if (m_type == Define.ENEMY_TYPE_LOST)
             {
                 this.SetUse(0);
             }

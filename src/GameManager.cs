@@ -225,7 +225,7 @@ public class GameManager : MonoBehaviour {
 		int id = m_current_stage_id;
 		if(m_current_stage_id >= Define.ENDLESS_STAGE_ID){
 			// エンドレス時はステージを5種類ループする
-			id = (m_current_stage_id - Define.ENDLESS_STAGE_ID) % 5 + 1;
+			id = (m_current_stage_id - Define.ENDLESS_STAGE_ID) % Define.STAGE_MAX + 1;
 		}
 		return id;
 	}
@@ -374,7 +374,7 @@ public class GameManager : MonoBehaviour {
 		EnemyData enemy_data;
 		string 	enemy_name 				= "none";
 		int		enemy_image_index		= 1;
-		int		enemy_type 				= 1;
+		int		enemy_type 				= Define.ENEMY_TYPE_NOMAL;
 		int 	enemy_atk				= 1;
 		int 	enemy_point				= 0;
 		int		enemy_create			= 0;
@@ -472,7 +472,7 @@ public class GameManager : MonoBehaviour {
 						if(pop_rand <= m_current_map_dat.pop_enemy){
 							enemy_name = "none";
 							enemy_image_index = 1;
-							enemy_type = 1;
+							enemy_type = Define.ENEMY_TYPE_NOMAL;
 							enemy_point = 0;
 							enemy_atk = 1;
 							enemy_create = 0;
@@ -516,7 +516,7 @@ public class GameManager : MonoBehaviour {
 								enemy_escape_rate = 0;	//だっしゅ返りの可能性を削除
 							}
 
-							if(enemy_type == 2){
+							if(enemy_type == Define.ENEMY_TYPE_ATK){
 								// Type 2 enemies spawn others, so they get the default count and
 								// interval when the data gives 0 or less.
 								if(enemy_create <= 0)enemy_create = 99;
@@ -629,7 +629,7 @@ public class GameManager : MonoBehaviour {
 
 		string	enemy_name				= parent + "_atkbarrett";
 		int 	enemy_image_index		= parent.GetCreate();
-		int 	enemy_type 				= 1;
+		int 	enemy_type 				= Define.ENEMY_TYPE_NOMAL;
 		int 	enemy_atk				= parent.GetAtk();
 		int 	enemy_point				= 0;
 		int		enemy_create			= 0;
@@ -930,14 +930,14 @@ public class GameManager : MonoBehaviour {
 			if(m_pause){
 				ChangePause();
 			}
-			if(m_end_id == 2){
+			if(m_end_id == Define.GAME_END_ID_CLEA){
 				// クリア
 				if(m_current_stage_id < Define.ENDLESS_STAGE_ID){
 					GameData dat = Singleton<GameData>.instance;
 					dat.SetCurrentClearStage(m_current_stage_id);
 				}
 				resulet_mgr.SetResult();
-			} else if(m_end_id == 1){
+			} else if(m_end_id == Define.GAME_END_ID_OVER){
 				// ゲームオーバー
 				resulet_mgr.SetResult();
 			}
@@ -963,7 +963,7 @@ public class GameManager : MonoBehaviour {
 	// プレイヤー操作可能判定
 	public bool GetPlayeCtrl()
 	{
-		if(map_mgr.GetPlayerAreaType() == 0){
+		if(map_mgr.GetPlayerAreaType() == Define.PLAYER_POS_TYPE_NOMAL){
 			return true;
 		}
 		return false;
@@ -1028,7 +1028,7 @@ public class GameManager : MonoBehaviour {
 		m_scene_time += Define.DELTA_TIME;
 		//BGM CALL
 		if (m_scene_time > Define.GAME_COCK_TIME && player.GetMode() == Define.PL_MODE_NOMAL && !m_bgm_flag) {
-			player.ChangeMode(1);
+			player.ChangeMode(PlayerObj.STATE_ID.FRONT_GUARD);
 			//鳴らす
 			AudioManager	mgr = app_main.GetAudioManager();
 			string	curBgmName = mgr.currentPlayBGM();

@@ -210,7 +210,7 @@ public class MapManager : MonoBehaviour {
 	 * \return 位置
 	 */
 	public int GetPlayerAreaType() {
-		int ret = 0;
+		int ret = Define.PLAYER_POS_TYPE_NOMAL;
 		// 0 通常
 		// 1 スタートライン
 		// 2 スプリントエリア
@@ -218,11 +218,11 @@ public class MapManager : MonoBehaviour {
 		
 		float dist = player.GetCurrentDistance();
 		if (dist <= 700f) {
-			ret = 1;
+			ret = Define.PLAYER_POS_TYPE_START_AREA;
 		} else if (dist <= 1200f) {
-			ret = 2;
+			ret = Define.PLAYER_POS_TYPE_START_BRIDEG;
 		} else if (dist >= (12 + m_distance_max) * 100) {
-			ret = 3;
+			ret = Define.PLAYER_POS_TYPE_END_AREA;
 		}
 		return ret;
 	}

@@ -130,7 +130,7 @@ public class PlayerObj : MonoBehaviour
 		else if(_current_distance <= 300 && mode < 0)
 		{
 			mode = 0;
-			game.SetEndId(2);
+			game.SetEndId(Define.GAME_END_ID_CLEA);
 			
 			if(_image != null)
 			{
@@ -158,7 +158,7 @@ public class PlayerObj : MonoBehaviour
 		// The map scrolls faster the further the player is past the edge of the window. For
 		// example, distanceInMap 500 gives dis 200, so the map moves add/3*2. The factor is capped
 		// at 2.8 once dis reaches 280.
-		if(_area_type == 0)
+		if(_area_type == Define.PLAYER_POS_TYPE_NOMAL)
 		{
 			if(mode > 0)
 			{
@@ -329,7 +329,7 @@ public class PlayerObj : MonoBehaviour
 		{
 			return;
 		}
-		if(_area_type != 0)
+		if(_area_type != Define.PLAYER_POS_TYPE_NOMAL)
 		{
 			return;
 		}
@@ -385,7 +385,7 @@ public class PlayerObj : MonoBehaviour
 		{
 			return;
 		}
-		if(_area_type != 0)
+		if(_area_type != Define.PLAYER_POS_TYPE_NOMAL)
 		{
 			return;
 		}
@@ -438,7 +438,7 @@ public class PlayerObj : MonoBehaviour
 		Arrangement(_current_distance + add);
 		
 		// The sprite appears only once forward movement starts and no end id is set.
-		if(_image != null && _image.enabled == false && add > 0 && game.GetEndId() == 0)
+		if(_image != null && _image.enabled == false && add > 0 && game.GetEndId() == Define.GAME_END_ID_NONE)
 		{
 			_image.enabled = true;
 		}
@@ -450,7 +450,7 @@ public class PlayerObj : MonoBehaviour
 		
 		// In special areas the lanes are locked and x eases toward -50 or 0 without overshooting.
 		// For example, px 100 aiming at -50 becomes 100 + 150/-30 = 95.
-		if(_area_type != 0)
+		if(_area_type != Define.PLAYER_POS_TYPE_NOMAL)
 		{
 			float lane_xx = -50;
 			
@@ -458,7 +458,7 @@ public class PlayerObj : MonoBehaviour
 			{	
 				switch(_area_type)
 				{
-					case 1:
+					case Define.PLAYER_POS_TYPE_START_AREA:
 					_current_lane = 2;
 					_target_lane = 2;
 					
@@ -466,7 +466,7 @@ public class PlayerObj : MonoBehaviour
 					
 					break;
 					
-					case 2:
+					case Define.PLAYER_POS_TYPE_START_BRIDEG:
 					
 					if(px > lane_xx)
 					{
@@ -489,7 +489,7 @@ public class PlayerObj : MonoBehaviour
 					}
 					transform.position = new Vector3(distance / Define.RATE, transform.position.y, transform.position.z);
 					break;
-					case 3:
+					case Define.PLAYER_POS_TYPE_END_AREA:
 					_current_lane = 2;
 					_target_lane = 2;
 					
@@ -519,7 +519,7 @@ public class PlayerObj : MonoBehaviour
 				switch(_area_type)
 				{
 					
-					case 1:
+					case Define.PLAYER_POS_TYPE_START_AREA:
 					_current_lane = 2;
 					_target_lane = 2;
 					
@@ -544,7 +544,7 @@ public class PlayerObj : MonoBehaviour
 					}
 					transform.position = new Vector3(distance / Define.RATE, transform.position.y, transform.position.z);
 					break;
-					case 2:
+					case Define.PLAYER_POS_TYPE_START_BRIDEG:
 					
 					if(px > 0)
 					{
@@ -567,7 +567,7 @@ public class PlayerObj : MonoBehaviour
 					}
 					transform.position = new Vector3(distance / Define.RATE, transform.position.y, transform.position.z);
 					break;
-					case 3:
+					case Define.PLAYER_POS_TYPE_END_AREA:
 					_current_lane = 2;
 					_target_lane = 2;
 					
@@ -688,7 +688,7 @@ public class PlayerObj : MonoBehaviour
 					// Losing the last life stops the player and ends the run with end id 1.
 					mode = 0;
 					_life = 0;
-					game.SetEndId(1);
+					game.SetEndId(Define.GAME_END_ID_OVER);
 				}
 				
 				game.UpdatePlayerLife();
@@ -712,7 +712,7 @@ public class PlayerObj : MonoBehaviour
 				{
 					mode = 0;
 					_life = 0;
-					game.SetEndId(1);
+					game.SetEndId(Define.GAME_END_ID_OVER);
 				}
 				
 				//UIへ反映
@@ -765,7 +765,7 @@ public class PlayerObj : MonoBehaviour
 				{
 					mode = 0;
 					_life = 0;
-					game.SetEndId(1);
+					game.SetEndId(Define.GAME_END_ID_OVER);
 
 				}
 				
@@ -889,7 +889,7 @@ public class PlayerObj : MonoBehaviour
 	private void UpdateEffect()
 	{
 		// Runs on every other frame only, so its timers count two frames a call.
-		if(game.GetEndId() == 2)
+		if(game.GetEndId() == Define.GAME_END_ID_CLEA)
 		{
 			_end_time += Define.DELTA_TIME * 2;
 			_zzz_time -= Define.DELTA_TIME * 2;

@@ -162,7 +162,7 @@ public class ResultManager : MonoBehaviour {
 		
 		game.StopBGM();
 		
-		if (game.GetEndId() == 2) {
+		if (game.GetEndId() == Define.GAME_END_ID_CLEA) {
 			m_res_touch.IsEnabled(true);
 		} else {
 			m_res_touch.IsEnabled(true);
@@ -207,26 +207,26 @@ public class ResultManager : MonoBehaviour {
 		int mode = GetResulMode();
 		if (mode % 2 == 1) {
 			switch (next_id) {
-			case 0:
+			case Define.RESULT_ID_RETRY:
 				if (game.IsEndless()) {
-					game.NextScene(3);
+					game.NextScene(Define.SCENE_ID_SELECT);
 				} else {
 					game.StageRetry();
 				}
 				break;
-			case 1:
-				game.NextScene(3);
+			case Define.RESULT_ID_GIVEUP:
+				game.NextScene(Define.SCENE_ID_SELECT);
 				break;
-			case 2:
+			case Define.RESULT_ID_NEXT:
 				//エンドレスの場合のコンテニュー
 				if (game.IsEndless()) {
 					game.ContinueEndless();
 				} else {
-					game.NextScene(3);
+					game.NextScene(Define.SCENE_ID_SELECT);
 				}
 				break;
-			case 3:
-				game.NextScene(2);
+			case Define.RESULT_ID_UPLOAD:
+				game.NextScene(Define.SCENE_ID_SCORES);
 				break;
 			}
 		}
@@ -235,7 +235,7 @@ public class ResultManager : MonoBehaviour {
 	 
 	void SkipResult() {
 		if (m_draw) {
-			if (game.GetEndId() == 2) {
+			if (game.GetEndId() == Define.GAME_END_ID_CLEA) {
 				// Six seconds is past the final stage, which ends at 1000 + 1000 + 3000 + 1000 =
 				// 6000 ms, so the next Update draws every element fully shown.
 				m_result_time = 6f;
@@ -261,7 +261,7 @@ public class ResultManager : MonoBehaviour {
 
 				AudioManager am = game.GetAudioManager();
 
-				if (game.GetEndId() == 2) {
+				if (game.GetEndId() == Define.GAME_END_ID_CLEA) {
 					am.PlaySE("finish");
 				} else {
 					am.PlaySE("gameover");
@@ -279,7 +279,7 @@ public class ResultManager : MonoBehaviour {
 				m_bg.alpha = 0.5f;
 			}
 
-			if (game.GetEndId() == 2) {
+			if (game.GetEndId() == Define.GAME_END_ID_CLEA) {
 				wl = 1000;
 				// Each stage starts only after the previous one reports a rate of 1, which keeps
 				// the stages in order.
@@ -346,7 +346,7 @@ public class ResultManager : MonoBehaviour {
 				rate = 1;
 			}
 			
-			if (game.GetEndId() == 2) {
+			if (game.GetEndId() == Define.GAME_END_ID_CLEA) {
 				if (rt < (1000 + wl + 1000 + 1000 + 1000 + 1000) && rate >= 1) {
 					rt2 = rt - (1000 + wl + 1000 + 1000 + 1000);
 					rate = rt2 / wl;
@@ -377,16 +377,16 @@ public class ResultManager : MonoBehaviour {
 	/// cleared endless run.
 	/// </summary>
 	public int GetResulMode() {
-		int mode = 0;
-		if (game.GetEndId() == 2) {
-			mode = 1;
+		int mode = Define.RESULT_MODE_NOMAL_GAMEOVER;
+		if (game.GetEndId() == Define.GAME_END_ID_CLEA) {
+			mode = Define.RESULT_MODE_NOMAL_CLEAR;
 			if (game.IsEndless()) {
-				mode = 3;
+				mode = Define.RESULT_MODE_ENDLESS_CLEAR;
 			}
 		} else {
-			mode = 0;
+			mode = Define.RESULT_MODE_NOMAL_GAMEOVER;
 			if (game.IsEndless() && game.GetScore() > 0) {
-				mode = 2;
+				mode = Define.RESULT_MODE_ENDLESS_GAMEOVER;
 			}
 		}
 		return mode;
@@ -423,7 +423,7 @@ public class ResultManager : MonoBehaviour {
 		if (yesno) {
 			game.StageRetry();
 		} else {
-			game.NextScene(3);
+			game.NextScene(Define.SCENE_ID_SELECT);
 		}
 		return true;
 	}

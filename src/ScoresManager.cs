@@ -65,7 +65,7 @@ public class ScoresManager : MonoBehaviour {
 				GameData gd = Singleton<GameData>.instance;
 				// Clears the first-play flag before leaving the tutorial.
 				gd.SetFirstPlay(false);
-				app_main.NextScene(4);
+				app_main.NextScene(Define.SCENE_ID_GAME);
 			}
 		}
 	}

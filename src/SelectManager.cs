@@ -55,7 +55,7 @@ public class SelectManager : MonoBehaviour {
 		foreach(var unit in btns_lr) {
 			// Up to clear stage 5, the left arrow is off on stage 1 and the right arrow starts
 			// off; above that, both arrows follow is_enabled.
-			if (gd.GetCurrentClearStage() <= 5) {
+			if (gd.GetCurrentClearStage() <= Define.STAGE_MAX) {
 				if (is_enabled) {
 					if (unit.name.IndexOf("left") != -1 && curr_stage == 1) {
 						unit.IsBtnEnabled(false);
@@ -113,7 +113,7 @@ public class SelectManager : MonoBehaviour {
 		}
 		
 		foreach(var unit in btns) {
-			if (curr_stage <= 5) {
+			if (curr_stage <= Define.STAGE_MAX) {
 				if (unit.name.IndexOf("left") != -1) {
 					if (disp_stage == 1) {
 						unit.IsBtnEnabled(false);

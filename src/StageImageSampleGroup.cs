@@ -200,7 +200,7 @@ public class StageImageSampleGroup : MonoBehaviour {
         if(stage_id<1) {
             stage_id = 1;
         } else if(stage_id>5) {
-            stage_id = 11;
+            stage_id = Define.ENDLESS_STAGE_ID;
         }
         return stage_id;
     }

@@ -79,7 +79,7 @@ public class TitleManager : MonoBehaviour {
 	/// </summary>
 	public void Init() {
 		// The credit window is hidden first so the title always opens without it.
-		window.SetEnabled(false, 0);
+		window.SetEnabled(false, WindowWideUse.EFFECT_TYPE_NONE);
 		
 		m_scene_time = 0f;
 		// The child lookup runs only on the first Init; later calls reuse the cached references.
@@ -136,7 +136,7 @@ public class TitleManager : MonoBehaviour {
 	/// </summary>
 	public void PopCredits() {
 		// 作者ウィンドウを表示
-		window.SetEnabled(true, 1);
+		window.SetEnabled(true, WindowWideUse.EFFECT_TYPE_POP);
 	}
 	
 	/// <summary>

@@ -34,8 +34,8 @@ public class UIGameBtnLR : MonoBehaviour {
         if (mIsPressed == true) {
             // In player mode 0, a press advances the result screen when the end id is 1 or 2 and
             // never moves the player.
-            if(player.GetMode() == 0) {
-                if(game.GetEndId()==2 || game.GetEndId()==1) {
+            if(player.GetMode() == Define.PL_MODE_NOMAL) {
+                if(game.GetEndId()==Define.GAME_END_ID_CLEA || game.GetEndId()==Define.GAME_END_ID_OVER) {
                     game.ResultNext();
                 } else if(player.GetLife() > 0 && game.GetSword() > 0) {
                     /* なし*/

@@ -30,13 +30,13 @@ public class UIGamePause : MonoBehaviour {
         }
         // Pausing works only while the game has not ended (end id 0) and the player has control;
         // the pressed sprite and sound appear on press, and the toggle happens on release.
-        if (!isPressed && mNextClick < Time.realtimeSinceStartup && game.GetEndId() == 0 && game.GetPlayeCtrl()) {
+        if (!isPressed && mNextClick < Time.realtimeSinceStartup && game.GetEndId() == Define.GAME_END_ID_NONE && game.GetPlayeCtrl()) {
             // Here the sprite is reset and the cooldown restarted only when ChangePause returns true.
             if(game.ChangePause()) {
                 m_button_image.spriteName = sprite_name + "_1";
                 mNextClick = Time.realtimeSinceStartup + interval;
             }
-        } else if (isPressed && game.GetEndId() == 0 && game.GetPlayeCtrl()) {
+        } else if (isPressed && game.GetEndId() == Define.GAME_END_ID_NONE && game.GetPlayeCtrl()) {
             m_button_image.spriteName = sprite_name + "_2";
             AudioManager audio_mgr = game.GetAudioManager();
             if(audio_mgr != null) {

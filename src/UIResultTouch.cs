@@ -69,7 +69,7 @@ public class UIResultTouch : MonoBehaviour {
                     BoxCollider b = but.GetComponentInChildren<BoxCollider>();
                     // In mode 2 every button is live, including upload; in other even modes the
                     // upload button stays hidden and unclickable.
-                    if (resultMode == 2) {
+                    if (resultMode == Define.RESULT_MODE_ENDLESS_GAMEOVER) {
                         b.enabled = true; //clear
 
                     } else if (but.name.IndexOf("upload") != -1) {
@@ -97,7 +97,7 @@ public class UIResultTouch : MonoBehaviour {
             foreach (UIImageButton but in m_buts) {
                 UISprite s = but.GetComponentInChildren<UISprite>();
                 if (s != null) {
-                    if (resultMode == 2) {
+                    if (resultMode == Define.RESULT_MODE_ENDLESS_GAMEOVER) {
                         s.alpha = rate * 1f;        //clear
                     } else if (but.name.IndexOf("upload") != -1) {
                         s.alpha = 0f;
@@ -129,7 +129,7 @@ public class UIResultTouch : MonoBehaviour {
                 m_retry.enabled = true;
                 foreach (UIImageButton but in m_buts) {
                     if (but.name.IndexOf("upload") != -1) {
-                        if (resultMode == 2) {
+                        if (resultMode == Define.RESULT_MODE_ENDLESS_GAMEOVER) {
                             but.enabled = true; //clear upload
                         } else {
                             but.enabled = false;

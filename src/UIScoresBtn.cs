@@ -42,19 +42,19 @@ public class UIScoresBtn : MonoBehaviour {
             switch(name)
             {
                 case "back":
-                    app_main.NextScene(1);
+                    app_main.NextScene(Define.SCENE_ID_TITLE);
                     break;
 
                 case "btn_all":
-                    app_main.NextScene(2);
+                    app_main.NextScene(Define.SCENE_ID_SCORES);
                     break;
 
                 case "btn_week":
-                    app_main.NextScene(2);
+                    app_main.NextScene(Define.SCENE_ID_SCORES);
                     break;
 
                 case "btn_today":
-                    app_main.NextScene(2);
+                    app_main.NextScene(Define.SCENE_ID_SCORES);
                     break;
                 default:
                     break;

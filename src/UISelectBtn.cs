@@ -40,18 +40,18 @@ public class UISelectBtn : MonoBehaviour {
             switch(name)
             {
             case "title":
-                app_main.NextScene(1);
+                app_main.NextScene(Define.SCENE_ID_TITLE);
                 break;
             case "go":
                 GameData gdata = Singleton<GameData>.instance;
                 // First play goes to scene 2 instead of scene 4.
                 if (gdata.GetFirstPlay ())
                 {
-                    app_main.NextScene(2);
+                    app_main.NextScene(Define.SCENE_ID_SCORES);
                 }
                 else
                 {
-                    app_main.NextScene(4);
+                    app_main.NextScene(Define.SCENE_ID_GAME);
                 }
                 break;
             default:

@@ -49,7 +49,7 @@ public class UISelectBtnLR : MonoBehaviour {
                 // With five or fewer cleared stages the preview is clamped between stage 1 and the
                 // cleared count, e.g. with 3 cleared the right arrow stops at stage 3; above five,
                 // paging is left to stage_group.
-                if(stage_cnt <= 5)
+                if(stage_cnt <= Define.STAGE_MAX)
                 {
                     // Stage IDs are compared as starting at 1 and ending at stage_cnt.
                     if(stage_id < stage_cnt)
@@ -65,7 +65,7 @@ public class UISelectBtnLR : MonoBehaviour {
                 
             case "select_left":
                 
-                if(stage_cnt <= 5)
+                if(stage_cnt <= Define.STAGE_MAX)
                 {
                     if(stage_id > 1)
                     {

@@ -49,7 +49,7 @@ public class UITitleBtn : MonoBehaviour {
             switch(name)
             {
                 case "play":
-                    app_main.NextScene(3);
+                    app_main.NextScene(Define.SCENE_ID_SELECT);
                     break;
 
                 case "score":
