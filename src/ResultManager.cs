@@ -270,9 +270,9 @@ public class ResultManager : MonoBehaviour {
 				m_se_flag = true;
 			}
 
-			if (rt < 1000) {
+			if (rt < Define.RESULT_DRAW_BG_TIME) {
 				rt2 = rt;
-				rate = rt2 / 1000;
+				rate = rt2 / Define.RESULT_DRAW_BG_TIME;
 				m_bg.alpha = 0.5f * rate;
 			} else {
 				rate = 1;
@@ -280,11 +280,11 @@ public class ResultManager : MonoBehaviour {
 			}
 
 			if (game.GetEndId() == Define.GAME_END_ID_CLEA) {
-				wl = 1000;
+				wl = Define.RESULT_DRAW_CLEAR_TIME;
 				// Each stage starts only after the previous one reports a rate of 1, which keeps
 				// the stages in order.
-				if (rt < (1000 + wl) && rate >= 1) {
-					rt2 = rt - 1000;
+				if (rt < (Define.RESULT_DRAW_BG_TIME + wl) && rate >= 1) {
+					rt2 = rt - Define.RESULT_DRAW_BG_TIME;
 					rate = rt2 / wl;
 					m_finish.SetRate(rate);
 				} else if(rate >= 1) {
@@ -292,9 +292,9 @@ public class ResultManager : MonoBehaviour {
 					m_finish.SetRate(rate);
 				}
 			} else {
-				wl = 1000;
-				if (rt < (1000 + wl) && rate >= 1) {
-					rt2 = rt - 1000;
+				wl = Define.RESULT_DRAW_GAME_OVER_TIME;
+				if (rt < (Define.RESULT_DRAW_BG_TIME + wl) && rate >= 1) {
+					rt2 = rt - Define.RESULT_DRAW_BG_TIME;
 					rate = rt2 / wl;
 					m_gameover.SetRate(rate);
 				} else if(rate >= 1) {
@@ -303,9 +303,9 @@ public class ResultManager : MonoBehaviour {
 				}
 			}
 			
-			if (rt < (1000 + wl + 1000) && rate >= 1) {
-				rt2 = rt - (1000 + wl);
-				rate = rt2 / 1000;
+			if (rt < (Define.RESULT_DRAW_BG_TIME + wl + Define.RESULT_DRAW_MILEAGE_TIME) && rate >= 1) {
+				rt2 = rt - (Define.RESULT_DRAW_BG_TIME + wl);
+				rate = rt2 / Define.RESULT_DRAW_MILEAGE_TIME;
 				
 				// Labels reach full alpha within the first third of their one-second slot.
 				alpha = rate * 3;
@@ -318,9 +318,9 @@ public class ResultManager : MonoBehaviour {
 				rate = 1;
 			}
 			
-			if (rt < (1000 + wl + 1000 + 1000) && rate >= 1) {
-				rt2 = rt - (1000 + wl + 1000);
-				rate = rt2 / 1000;
+			if (rt < (Define.RESULT_DRAW_BG_TIME + wl + Define.RESULT_DRAW_MILEAGE_TIME + Define.RESULT_DRAW_COMBO_TIME) && rate >= 1) {
+				rt2 = rt - (Define.RESULT_DRAW_BG_TIME + wl + Define.RESULT_DRAW_MILEAGE_TIME);
+				rate = rt2 / Define.RESULT_DRAW_COMBO_TIME;
 				
 				alpha = rate * 3;
 				if (alpha > 1) {alpha = 1;}
@@ -332,9 +332,9 @@ public class ResultManager : MonoBehaviour {
 				rate = 1;
 			}
 			
-			if (rt < (1000 + wl + 1000 + 1000 + 1000) && rate >= 1) {
-				rt2 = rt - (1000 + wl + 1000 + 1000);
-				rate = rt2 / 1000;
+			if (rt < (Define.RESULT_DRAW_BG_TIME + wl + Define.RESULT_DRAW_MILEAGE_TIME + Define.RESULT_DRAW_COMBO_TIME + Define.RESULT_DRAW_SCORE_TIME) && rate >= 1) {
+				rt2 = rt - (Define.RESULT_DRAW_BG_TIME + wl + Define.RESULT_DRAW_MILEAGE_TIME + Define.RESULT_DRAW_COMBO_TIME);
+				rate = rt2 / Define.RESULT_DRAW_SCORE_TIME;
 				
 				alpha = rate * 3;
 				if (alpha > 1) {alpha = 1;}
@@ -347,8 +347,8 @@ public class ResultManager : MonoBehaviour {
 			}
 			
 			if (game.GetEndId() == Define.GAME_END_ID_CLEA) {
-				if (rt < (1000 + wl + 1000 + 1000 + 1000 + 1000) && rate >= 1) {
-					rt2 = rt - (1000 + wl + 1000 + 1000 + 1000);
+				if (rt < (Define.RESULT_DRAW_BG_TIME + wl + Define.RESULT_DRAW_MILEAGE_TIME + Define.RESULT_DRAW_COMBO_TIME + Define.RESULT_DRAW_SCORE_TIME + Define.RESULT_DRAW_NEXT_TIME) && rate >= 1) {
+					rt2 = rt - (Define.RESULT_DRAW_BG_TIME + wl + Define.RESULT_DRAW_MILEAGE_TIME + Define.RESULT_DRAW_COMBO_TIME + Define.RESULT_DRAW_SCORE_TIME);
 					rate = rt2 / wl;
 					m_res_touch.SetRate(rate);
 				} else if(rate >= 1) {
@@ -356,8 +356,8 @@ public class ResultManager : MonoBehaviour {
 					m_res_touch.SetRate(rate);
 				}
 			} else {
-				if (rt < (1000 + wl + 1000 + 1000 + 1000 + 1000) && rate >= 1) {
-					rt2 = rt - (1000 + wl + 1000 + 1000 + 1000);
+				if (rt < (Define.RESULT_DRAW_BG_TIME + wl + Define.RESULT_DRAW_MILEAGE_TIME + Define.RESULT_DRAW_COMBO_TIME + Define.RESULT_DRAW_SCORE_TIME + Define.RESULT_DRAW_NEXT_TIME) && rate >= 1) {
+					rt2 = rt - (Define.RESULT_DRAW_BG_TIME + wl + Define.RESULT_DRAW_MILEAGE_TIME + Define.RESULT_DRAW_COMBO_TIME + Define.RESULT_DRAW_SCORE_TIME);
 					rate = rt2 / wl;
 					m_res_touch.SetRate(rate);
 				} else if(rate >= 1) {
