@@ -159,7 +159,7 @@ public class EffectChip : MonoBehaviour {
     public float GetCurrentDistance()
     {
         // Distance measured from the -650 baseline used by all map objects.
-        return (m_distance_y - -650);
+        return (m_distance_y - Define.MAP_INIT_MIN);
     }
 
     public void SetUse(int use)

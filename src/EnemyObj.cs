@@ -102,8 +102,8 @@ public class EnemyObj : MonoBehaviour {
 
         // Grid to world units: each cell is 100 units, rows are offset by 12 cells, and -650 is
         // the baseline. Example: x=0 gives -250, the leftmost lane.
-        m_distance_y = ((y + 7 + 5) * 100) - 650;
-        m_distance_x = -250 + (x * 100);
+        m_distance_y = ((y + Define.MAP_START_AREA + Define.MAP_START_BRIDEG) * Define.MAP_SIZE) + Define.MAP_INIT_MIN;
+        m_distance_x = -250 + (x * Define.MAP_SIZE);
         this.transform.position = new Vector3(m_distance_x / Define.RATE, m_distance_y / Define.RATE, -100f / Define.RATE);
         // Seeds the previous-frame position in world units, which is what the swept collision test
         // compares against.
@@ -210,7 +210,7 @@ public class EnemyObj : MonoBehaviour {
     }
 
     public float GetCurrentDistance() {
-        return (m_distance_y - -650);
+        return (m_distance_y - Define.MAP_INIT_MIN);
     }
 
     public int GetLane() {

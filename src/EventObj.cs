@@ -48,21 +48,21 @@ public class EventObj : MonoBehaviour {
         switch (this.name) {
 			case "tent":
 				this._pos = 400f;
-				this.transform.position = new Vector3 (0f, (-650f + this._pos) / Define.RATE, this.transform.position.z/Define.RATE );
+				this.transform.position = new Vector3 (0f, (Define.MAP_INIT_MIN + this._pos) / Define.RATE, this.transform.position.z/Define.RATE );
                 break;
             case "keep_out":
                 this._pos =  this._map_mgr.GetEndDistance() + 300f ;
-                this.transform.position = new Vector3(0f, (-650f + this._pos) / Define.RATE, this.transform.position.z / Define.RATE);
+                this.transform.position = new Vector3(0f, (Define.MAP_INIT_MIN + this._pos) / Define.RATE, this.transform.position.z / Define.RATE);
                 break;
             case "treasure":
 				// The treasure and the sword share the same spot, 90 units past the end distance.
 				this._pos = this._map_mgr.GetEndDistance() + 100f - 10f;
-				this.transform.position = new Vector3 (0f, (-650f + this._pos) /  Define.RATE, this.transform.position.z /  Define.RATE );
+				this.transform.position = new Vector3 (0f, (Define.MAP_INIT_MIN + this._pos) /  Define.RATE, this.transform.position.z /  Define.RATE );
                 _image.spriteName = "treasure_1";
                 break;
             case "sword":
                 this._pos = this._map_mgr.GetEndDistance() + 100f - 10f;
-                this.transform.position = new Vector3(0f, (-650f + this._pos) / Define.RATE, this.transform.position.z / Define.RATE);
+                this.transform.position = new Vector3(0f, (Define.MAP_INIT_MIN + this._pos) / Define.RATE, this.transform.position.z / Define.RATE);
                 this._image.enabled = false;
                 break;
 
@@ -75,11 +75,11 @@ public class EventObj : MonoBehaviour {
 		float map_pos = this._map_mgr.GetCurrentDistance ();
 		
 		// Screen offset of the prop. It is only moved while within ±650 of the view.
-		float disp = ((-650) + this._pos) - map_pos;
+		float disp = (Define.MAP_INIT_MIN + this._pos) - map_pos;
 
         this._current_time += Define.DELTA_TIME;
 		
-		if (disp > -650 && disp < 650) {
+		if (disp > Define.MAP_INIT_MIN && disp < Define.MAP_INIT_MAX) {
 			
 			if ("sword" == this.name) {
 

@@ -387,7 +387,7 @@ public class GameManager : MonoBehaviour {
 		ObstacleChip obj_obstacle;
 		// Objects are placed only from row 5 to max-6, which leaves the first and last five rows
 		// empty.
-		for(i=5; i<m_current_map_dat.max - 5; i++){
+		for(i=Define.MAP_UNFILLED; i<m_current_map_dat.max - Define.MAP_UNFILLED; i++){
 			if(wait <= 0){
 				lane_1 = lane_0;
 				// The upper bound of Random.Range is exclusive for ints, so lane_0 falls in
@@ -395,7 +395,7 @@ public class GameManager : MonoBehaviour {
 				lane_0 = Random.Range(map_mgr.GetLaneMin(), map_mgr.GetLaneMax());
 				// Rerolls once when the empty lane matches the previous one. The reroll can still
 				// repeat it.
-				if(i > 5 && lane_0 == lane_1){
+				if(i > Define.MAP_UNFILLED && lane_0 == lane_1){
 					lane_0 = Random.Range(map_mgr.GetLaneMin(), map_mgr.GetLaneMax());
 				}
 

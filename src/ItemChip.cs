@@ -48,8 +48,8 @@ public class ItemChip : MonoBehaviour {
         _img.spriteName = "item_" + img_idx;
         // Same grid mapping as EnemyObj: 100 units per cell, offset by 12 rows from the -650
         // baseline.
-        _distance_y = ((y + 7 + 5) * 100) - 650 ;
-        _distance_x = -250 + (x * 100);
+        _distance_y = ((y + Define.MAP_START_AREA + Define.MAP_START_BRIDEG) * Define.MAP_SIZE) + Define.MAP_INIT_MIN ;
+        _distance_x = -250 + (x * Define.MAP_SIZE);
         this.transform.position = new Vector3( _distance_x / Define.RATE, _distance_y / Define.RATE, this.transform.parent.transform.position.z);
     }
 
@@ -88,7 +88,7 @@ public class ItemChip : MonoBehaviour {
         return _alive;
     }
     public float GetCurrentDistance(){
-        return (_distance_y - -650);
+        return (_distance_y - Define.MAP_INIT_MIN);
     }
 
     public int GetLane(){

@@ -73,9 +73,9 @@ public class MapManager : MonoBehaviour {
 		m_line_max = 10 + 12 + m_distance_max + 1;
 		m_mapLineData = new string[m_line_max];
 		
-		for (i = 0; i < 7; i++) {
+		for (i = 0; i < Define.MAP_START_AREA; i++) {
 			j = i;
-			if (i == (7-2)) {
+			if (i == (Define.MAP_START_AREA-2)) {
 				m_mapLineData[j] = "01,01,01,01,01,01";
 			} else {
 				m_mapLineData[j] = "01,01,01,01,01,01";
@@ -84,13 +84,13 @@ public class MapManager : MonoBehaviour {
 		game.CreateEffectObject("effect_fire", -150, -100, null, 0, -1);
 
 		//スペーサー
-		for (i = 0; i < 5; i++) {
-			j = i + 7;
+		for (i = 0; i < Define.MAP_START_BRIDEG; i++) {
+			j = i + Define.MAP_START_AREA;
 			m_mapLineData[j] = "03,02,02,02,02,03";
 		}
 		//データエリア
 		for (i = 0; i < m_distance_max; i++) {
-			j = i + 7 + 5;
+			j = i + Define.MAP_START_AREA + Define.MAP_START_BRIDEG;
 			switch(m_mapLane) {
 				case 4:
 					m_mapLineData[j] = "" + map_id + "3," + map_id + "1," + map_id + "1," + map_id + "1," + map_id + "1," + map_id + "2";
@@ -103,8 +103,8 @@ public class MapManager : MonoBehaviour {
 					break;
 			}
 		}
-		for (i = 0; i < 11; i++) {
-			j = i + 7 + 5 + m_distance_max;
+		for (i = 0; i < Define.MAP_END_AREA; i++) {
+			j = i + Define.MAP_START_AREA + Define.MAP_START_BRIDEG + m_distance_max;
 			switch(m_mapLane) {
 				case 4:
 					m_mapLineData[j] = "" + map_id + "3," + map_id + "1," + map_id + "1," + map_id + "1," + map_id + "1," + map_id + "2";
@@ -136,8 +136,8 @@ public class MapManager : MonoBehaviour {
 		}
 		// Clamped so the last visible window of 14 lines never runs past the final row; max 30
 		// gives a limit of (53 - 14) * 100 = 3900.
-		if (m_current_distance >= (m_line_max - 14) * 100) {
-			m_current_distance = (m_line_max - 14) * 100;
+		if (m_current_distance >= (m_line_max - Define.MAP_LINE_MAX) * Define.MAP_SIZE) {
+			m_current_distance = (m_line_max - Define.MAP_LINE_MAX) * Define.MAP_SIZE;
 		}
 		i = 0;
 		foreach (var unit in m_lines)
@@ -173,7 +173,7 @@ public class MapManager : MonoBehaviour {
 	public float GetMaxDistance() {
 		// Distance of the end of the data area: 12 lead rows plus the data rows, each 100 units
 		// long.
-		return (12 + m_distance_max) * 100;
+		return (12 + m_distance_max) * Define.MAP_SIZE;
 	}
 	/*! 車線数最大数取得処理
 	 * \return 車線数
@@ -181,14 +181,14 @@ public class MapManager : MonoBehaviour {
 	public int GetLaneMax() {
 		// Lanes are centred in six slots, so a 4-lane map gives min 1 and max 5, and a 2-lane map
 		// gives min 2 and max 4.
-		int max = 6 - (6 - m_mapLane) / 2;
+		int max = Define.MAP_LANE_MAX - (Define.MAP_LANE_MAX - m_mapLane) / 2;
 		return max;
 	}
 	/*! 車線数最小数取得処理
 	 * \return 車線数
 	 */
 	public int GetLaneMin() {
-		int min = (6 - m_mapLane) / 2;
+		int min = (Define.MAP_LANE_MAX - m_mapLane) / 2;
 		return min;
 	}
 	
@@ -203,7 +203,7 @@ public class MapManager : MonoBehaviour {
 	 */
 	public float GetEndDistance() {
 		// Four rows past the data end, into the tail rows.
-		return (12 + m_distance_max + 4) * 100;
+		return (12 + m_distance_max + 4) * Define.MAP_SIZE;
 	}
 	
 	/*! プレイヤー位置取得処理
@@ -221,7 +221,7 @@ public class MapManager : MonoBehaviour {
 			ret = Define.PLAYER_POS_TYPE_START_AREA;
 		} else if (dist <= 1200f) {
 			ret = Define.PLAYER_POS_TYPE_START_BRIDEG;
-		} else if (dist >= (12 + m_distance_max) * 100) {
+		} else if (dist >= (12 + m_distance_max) * Define.MAP_SIZE) {
 			ret = Define.PLAYER_POS_TYPE_END_AREA;
 		}
 		return ret;
@@ -237,7 +237,7 @@ public class MapManager : MonoBehaviour {
 		bool newLine = false;
 		
 		//初期位置
-		float posY = -650 + 100 * index - m_current_distance;
+		float posY = Define.MAP_INIT_MIN + Define.MAP_SIZE * index - m_current_distance;
 		//座標値 unity単位
 		float distance = 0f;
 		//現在地 unity座標
@@ -245,10 +245,10 @@ public class MapManager : MonoBehaviour {
 		
 		// A line that scrolls below the start position is wrapped upward by the 1400-unit span of
 		// 14 lines of 100 units each.
-		float start_pos = posY - -650;
+		float start_pos = posY - Define.MAP_INIT_MIN;
 		if (start_pos < 0) {
-			i = (int)(start_pos / -1400f);
-			posY = 750 + (start_pos + 1400 * i);
+			i = (int)(start_pos / -Define.MAP_LENGTH);
+			posY = 750 + (start_pos + Define.MAP_LENGTH * i);
 		}
 		distance = posY / Define.RATE;
 		if (m_current_distance != m_old_distance)
@@ -258,13 +258,13 @@ public class MapManager : MonoBehaviour {
 				//new Line
 				newLine = true;
 				//Lineindex 更新
-				m_lines[index].line_index -= 14;
+				m_lines[index].line_index -= Define.MAP_LINE_MAX;
 			}else if(transCurrentY < 0 && distance > 0 && !init && m_current_distance > m_old_distance)
 			{
 				//new Line
 				newLine = true;
 				//Lineindex 更新
-				m_lines[index].line_index += 14;
+				m_lines[index].line_index += Define.MAP_LINE_MAX;
 			}else if(init)
 			{
 				newLine = true;

@@ -65,12 +65,12 @@ public class ObstacleChip : MonoBehaviour {
 		
 
 		// Row y maps to (y + 12) * 100 - 650, so row 0 gives 550.
-		_distance_y = (y + 7 + 5)*100-650;
+		_distance_y = (y + Define.MAP_START_AREA + Define.MAP_START_BRIDEG)*Define.MAP_SIZE+Define.MAP_INIT_MIN;
 
 		// 当たり判定計算用
 		if ( stage_id > 0 ) {
 			// Lane x maps to x * 100 - 250, so lane 0 gives -250 and lane 5 gives 250.
-			_distance_x = x*100-250;
+			_distance_x = x*Define.MAP_SIZE-250;
 		} else {
 			// Stage 0 obstacles get type -1, which CollisionPlayer always skips.
 			_type = -1;
@@ -144,7 +144,7 @@ public class ObstacleChip : MonoBehaviour {
 	
 	public float GetCurrentDistance() {
 		// This gives the distance measured from the -650 origin, that is _distance_y + 650.
-		return _distance_y - (-650) ;
+		return _distance_y - Define.MAP_INIT_MIN ;
 	}
 	
 	public int GetLane() {

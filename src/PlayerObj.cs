@@ -193,7 +193,7 @@ public class PlayerObj : MonoBehaviour
 		}
 		
 		//移動
-		float px = -650 + distanceInMap;
+		float px = Define.MAP_INIT_MIN + distanceInMap;
 		float ppx = 0;
 		
 		if(_image == null)
@@ -602,7 +602,7 @@ public class PlayerObj : MonoBehaviour
 				// The lane centre is -250 + 100 * lane, so lane 2 sits at -50. The player steps 8
 				// * rate per frame, snaps to the centre on arrival, and only then updates
 				// _current_lane.
-				float pos = -250 + 100 * _target_lane;
+				float pos = -250 + Define.MAP_SIZE * _target_lane;
 				
 				if(px > pos)
 				{

@@ -28,11 +28,11 @@ public class Telop : MonoBehaviour {
             if(i==0) {
                 // Later markers are shifted down by 100 units; 1200 and -650 place marker 0
                 // relative to the visible range of -650 to 650.
-                pos_y = 1200-height+i+-650f;
+                pos_y = 1200-height+i+Define.MAP_INIT_MIN;
             } else {
-                pos_y = 1200-height+(i-100)+-650f;
+                pos_y = 1200-height+(i-100)+Define.MAP_INIT_MIN;
             }
-            if(pos_y > -650f && pos_y < 650f) {
+            if(pos_y > Define.MAP_INIT_MIN && pos_y < Define.MAP_INIT_MAX) {
                 if(i==0) {
                     // Marker 0 reads FINISH once GetSword() is above 0, otherwise START.
                     if(game.GetSword()>0) {
