@@ -31,7 +31,7 @@ public class Define : MonoBehaviour {
 	
 
 	/// <summary>
-	/// Endless distance is clamped to 500 in MapData independently of this value.
+	/// MapData clamps the endless distance to this value.
 	/// </summary>
 	public const int    STAGE_DISTANCE_MAX = 500;
 	public const int    STAGE_DISTANCE_MIN = 100;

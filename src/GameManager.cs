@@ -60,7 +60,7 @@ public class GameManager : MonoBehaviour {
 
 		// Stage 0 sets up the scene without enabling Update, because m_enabled is only set when
 		// the stage id exceeds NONE_ID.
-		StageCreate(0);
+		StageCreate(Define.NONE_ID);
 	}
 
 	public void Init()

@@ -84,9 +84,9 @@ public class MapData {
 		if(count > 1){
 			// Random.Range with ints excludes the upper bound. For count 3 this gives 100 plus
 			// 2..199, so 102..299; the result is clamped to 500.
-			m_max_distance = 100 + Random.Range(count-1, 100*(count-1));
-			if(m_max_distance > 500){
-				m_max_distance = 500;
+			m_max_distance = Define.STAGE_DISTANCE_MIN + Random.Range(count-1, 100*(count-1));
+			if(m_max_distance > Define.STAGE_DISTANCE_MAX){
+				m_max_distance = Define.STAGE_DISTANCE_MAX;
 			}
 			// A distance ending in 90..99 is pushed up by 10, so 295 becomes 305; clamped again in
 			// case it passes 500.
@@ -94,8 +94,8 @@ public class MapData {
 				m_max_distance += 10;
 			}
 
-			if(m_max_distance > 500){
-				m_max_distance = 500;
+			if(m_max_distance > Define.STAGE_DISTANCE_MAX){
+				m_max_distance = Define.STAGE_DISTANCE_MAX;
 			}
 			
 			// Yields 1, 2 or 3, mapping to 2, 4 or 6 lanes.
@@ -122,7 +122,7 @@ public class MapData {
 			m_pop_null   = Random.Range(0, 5);
 		}
 		else{
-			m_max_distance = 100;
+			m_max_distance = Define.STAGE_DISTANCE_MIN;
 			// Random.Range(2, 3) always returns 2, so the first run always has 4 lanes.
 			random = Random.Range(2, 3);
 

@@ -27,7 +27,7 @@ public class PlayerLife : MonoBehaviour {
 		
 		// There must be at least three child sprites. Lives beyond three are not shown, and with
 		// life 2 the first two show "life_1" and the third "life_2".
-		for( int i = 0; i < 3; ++i ) {
+		for( int i = 0; i < Define.PLAYER_LIFE; ++i ) {
 			if( i < life ) {
 				_images[i].spriteName = "life_1";
 			} else {
