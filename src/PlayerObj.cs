@@ -194,7 +194,6 @@ public class PlayerObj : MonoBehaviour
 		
 		//移動
 		float px = Define.MAP_INIT_MIN + distanceInMap;
-		float ppx = 0;
 		
 		if(_image == null)
 		{
@@ -203,9 +202,7 @@ public class PlayerObj : MonoBehaviour
 		
 		// px = -650 + distanceInMap maps 300..1000 to -350..350 screen units, and Define.RATE
 		// converts that to world units.
-		ppx = (px / Define.RATE);
-		
-		transform.position = new Vector3(transform.position.x , ppx, transform.position.z) ; 
+		transform.position = new Vector3(transform.position.x , px / Define.RATE, transform.position.z) ; 
 		
 	}
 	
